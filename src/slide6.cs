@@ -329,7 +329,7 @@ namespace DamStability.Loads
             // rather than a literal.
             txtWriter.WriteLine("1  id: 1  bctype: 7  elev_check: 1  num: " + n6.ToString() + "  name: User Defined 1 ");
             for (int i = 0; i < n6; i++)
-                txtWriter.WriteLine("    val: " + ljbc[i, 0].ToString() + " time: " + ljbc[i, 1].ToString());
+                txtWriter.WriteLine("    val: " + ljbc[i, 1].ToString() + " time: " + ljbc[i, 0].ToString());
 
             txtWriter.WriteLine("");
 
