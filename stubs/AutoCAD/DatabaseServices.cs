@@ -154,6 +154,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal abstract string Geometry { get; }
         internal virtual double DistanceTo(Point2d p) => Points.Min(q => Distance(p, q));
 
+        /// <summary>Whether the entity lies wholly inside the window with corners a and b.</summary>
+        internal bool LiesWithin(Point2d a, Point2d b) =>
+            Points.All(p => p.X >= Math.Min(a.X, b.X) && p.X <= Math.Max(a.X, b.X) && p.Y >= Math.Min(a.Y, b.Y) && p.Y <= Math.Max(a.Y, b.Y));
+
         /// <summary>The entity's line in the host's listing and in a plot file.</summary>
         internal string Describe()
         {

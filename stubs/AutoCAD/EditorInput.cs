@@ -149,8 +149,7 @@ namespace Autodesk.AutoCAD.EditorInput
                 if (answer.Trim().Equals("ALL", StringComparison.OrdinalIgnoreCase))
                     ids = Drawing.Select(e => e.ObjectId).ToArray();
                 else if (corners.Length == 2 && TryParsePoint(corners[0], out Point2d a) && TryParsePoint(corners[1], out Point2d b))
-                    ids = Drawing.Where(e => e.Points.All(p => p.X >= Math.Min(a.X, b.X) && p.X <= Math.Max(a.X, b.X) && p.Y >= Math.Min(a.Y, b.Y) && p.Y <= Math.Max(a.Y, b.Y)))
-                        .Select(e => e.ObjectId).ToArray();
+                    ids = Drawing.Where(e => e.LiesWithin(a, b)).Select(e => e.ObjectId).ToArray();
                 else
                 {
                     WriteMessage("Invalid selection.\n");

@@ -56,8 +56,6 @@ namespace Autodesk.AutoCAD.PlottingServices
                 return;
             PlotSettings ps = info.OverrideSettings;
             Extents2d w = ps.PlotWindowArea;
-            double minX = Math.Min(w.MinPoint.X, w.MaxPoint.X), maxX = Math.Max(w.MinPoint.X, w.MaxPoint.X);
-            double minY = Math.Min(w.MinPoint.Y, w.MaxPoint.Y), maxY = Math.Max(w.MinPoint.Y, w.MaxPoint.Y);
             var lines = new List<string>
             {
                 "device: " + ps.PlotConfigurationName,
@@ -65,7 +63,7 @@ namespace Autodesk.AutoCAD.PlottingServices
                 "window: " + Entity.Format(w.MinPoint) + " " + Entity.Format(w.MaxPoint),
             };
             lines.AddRange(info.Layout.OriginalDatabase.ModelSpace.Entities
-                .Where(e => !e.IsErased && e.Points.All(p => p.X >= minX && p.X <= maxX && p.Y >= minY && p.Y <= maxY))
+                .Where(e => !e.IsErased && e.LiesWithin(w.MinPoint, w.MaxPoint))
                 .Select(e => e.Describe()));
             File.WriteAllLines(fileName, lines);
         }
