@@ -69,6 +69,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public TransactionManager TransactionManager { get; } = new TransactionManager();
         internal BlockTableRecord ModelSpace => (BlockTableRecord)CurrentSpaceId.Object;
 
+        /// <summary>The model-space entities not erased, in drawing order.</summary>
+        internal IEnumerable<Entity> Drawing => ModelSpace.Entities.Where(e => !e.IsErased);
+
         internal ObjectId Add(DBObject obj)
         {
             obj.Database = this;

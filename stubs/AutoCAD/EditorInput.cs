@@ -80,8 +80,6 @@ namespace Autodesk.AutoCAD.EditorInput
             this.db = db;
         }
 
-        IEnumerable<Entity> Drawing => db.ModelSpace.Entities.Where(e => !e.IsErased);
-
         public void WriteMessage(string message) => commandLine.Write(message);
 
         internal static bool TryParsePoint(string text, out Point2d point)
@@ -124,12 +122,12 @@ namespace Autodesk.AutoCAD.EditorInput
                 string answer = commandLine.Ask(options.Message);
                 if (answer == null)
                     return new PromptEntityResult { Status = PromptStatus.Cancel };
-                if (!TryParsePoint(answer, out Point2d p) || !Drawing.Any())
+                if (!TryParsePoint(answer, out Point2d p) || !db.Drawing.Any())
                 {
                     WriteMessage("Nothing picked.\n");
                     continue;
                 }
-                Entity nearest = Drawing.OrderBy(e => e.DistanceTo(p)).First();
+                Entity nearest = db.Drawing.OrderBy(e => e.DistanceTo(p)).First();
                 if (options.AllowedClasses.Count == 0 || options.AllowedClasses.Any(t => t.IsInstanceOfType(nearest)))
                     return new PromptEntityResult { Status = PromptStatus.OK, ObjectId = nearest.ObjectId };
                 WriteMessage(options.RejectMessage + "\n");
@@ -147,9 +145,9 @@ namespace Autodesk.AutoCAD.EditorInput
                 string[] corners = answer.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 ObjectId[] ids;
                 if (answer.Trim().Equals("ALL", StringComparison.OrdinalIgnoreCase))
-                    ids = Drawing.Select(e => e.ObjectId).ToArray();
+                    ids = db.Drawing.Select(e => e.ObjectId).ToArray();
                 else if (corners.Length == 2 && TryParsePoint(corners[0], out Point2d a) && TryParsePoint(corners[1], out Point2d b))
-                    ids = Drawing.Where(e => e.LiesWithin(a, b)).Select(e => e.ObjectId).ToArray();
+                    ids = db.Drawing.Where(e => e.LiesWithin(a, b)).Select(e => e.ObjectId).ToArray();
                 else
                 {
                     WriteMessage("Invalid selection.\n");
@@ -164,7 +162,7 @@ namespace Autodesk.AutoCAD.EditorInput
         public DBObjectCollection TraceBoundary(Point3d seedPoint, bool detectIslands)
         {
             var found = new DBObjectCollection();
-            Polyline smallest = Drawing.OfType<Polyline>()
+            Polyline smallest = db.Drawing.OfType<Polyline>()
                 .Where(pl => pl.Closed && Holds(pl, seedPoint))
                 .OrderBy(pl => Math.Abs(Region.SignedArea(pl.Points)))
                 .FirstOrDefault();

@@ -62,8 +62,8 @@ namespace Autodesk.AutoCAD.PlottingServices
                 "media: " + ps.CanonicalMediaName,
                 "window: " + Entity.Format(w.MinPoint) + " " + Entity.Format(w.MaxPoint),
             };
-            lines.AddRange(info.Layout.OriginalDatabase.ModelSpace.Entities
-                .Where(e => !e.IsErased && e.LiesWithin(w.MinPoint, w.MaxPoint))
+            lines.AddRange(info.Layout.OriginalDatabase.Drawing
+                .Where(e => e.LiesWithin(w.MinPoint, w.MaxPoint))
                 .Select(e => e.Describe()));
             File.WriteAllLines(fileName, lines);
         }
