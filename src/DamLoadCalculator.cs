@@ -49,14 +49,14 @@ namespace DamStability.Loads
                     // JJM text or polyline is selected, those slots stay zero.
                     foreach (ObjectId id in get_set.GetObjectIds())
                     {
-                        entity_1 = trans.GetObject(id, OpenMode.ForWrite, true) as Autodesk.AutoCAD.DatabaseServices.Entity;
+                        entity_1 = trans.GetObject(id, OpenMode.ForRead, true) as Autodesk.AutoCAD.DatabaseServices.Entity;
                         // Exact type comparison, so only plain DBText matches, never a derived
                         // type.
                         if (entity_1.GetType() == mmm.GetType())
                         {
                             if (entity_1.Layer.ToString() == "JJM")
                             {
-                                mmm = trans.GetObject(id, OpenMode.ForWrite, true) as DBText;
+                                mmm = trans.GetObject(id, OpenMode.ForRead, true) as DBText;
                                 // Each text is comma-separated and parsed with double.Parse under
                                 // the current culture. A missing field or a non-numeric field
                                 // throws.
@@ -70,7 +70,7 @@ namespace DamStability.Loads
                         {
                             if (entity_1.Layer.ToString() == "JJM")
                             {
-                                mmm_line = trans.GetObject(id, OpenMode.ForWrite, true) as Polyline;
+                                mmm_line = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                                 // Only the first two vertices are read. Any further vertices are
                                 // ignored.
                                 var pt1 = mmm_line.GetPoint3dAt(0);
@@ -107,10 +107,10 @@ namespace DamStability.Loads
 
                     foreach (ObjectId id1 in get_set.GetObjectIds())
                     {
-                        entity_1 = trans.GetObject(id1, OpenMode.ForWrite, true) as Autodesk.AutoCAD.DatabaseServices.Entity;
+                        entity_1 = trans.GetObject(id1, OpenMode.ForRead, true) as Autodesk.AutoCAD.DatabaseServices.Entity;
                         if (entity_1.GetType() == mmm.GetType())
                         {
-                            mmm = trans.GetObject(id1, OpenMode.ForWrite, true) as DBText;
+                            mmm = trans.GetObject(id1, OpenMode.ForRead, true) as DBText;
                             if (mmm.Layer.ToString() == "VL")
                             {
                                 var sz = mmm.TextString.Split(',');
@@ -172,10 +172,10 @@ namespace DamStability.Loads
                     r = r + 1;
                     foreach (ObjectId id1 in get_set.GetObjectIds())
                     {
-                        entity_1 = trans.GetObject(id1, OpenMode.ForWrite, true) as Autodesk.AutoCAD.DatabaseServices.Entity;
+                        entity_1 = trans.GetObject(id1, OpenMode.ForRead, true) as Autodesk.AutoCAD.DatabaseServices.Entity;
                         if (entity_1.GetType() == mmm.GetType())
                         {
-                            mmm = trans.GetObject(id1, OpenMode.ForWrite, true) as DBText;
+                            mmm = trans.GetObject(id1, OpenMode.ForRead, true) as DBText;
                             if (mmm.Layer.ToString() == "U")
                             {
                                 var sz = mmm.TextString.Split(',');
@@ -249,10 +249,10 @@ namespace DamStability.Loads
                     r = r + 1;
                     foreach (ObjectId id1 in get_set.GetObjectIds())
                     {
-                        entity_1 = trans.GetObject(id1, OpenMode.ForWrite, true) as Autodesk.AutoCAD.DatabaseServices.Entity;
+                        entity_1 = trans.GetObject(id1, OpenMode.ForRead, true) as Autodesk.AutoCAD.DatabaseServices.Entity;
                         if (entity_1.GetType() == mmm.GetType())
                         {
-                            mmm = trans.GetObject(id1, OpenMode.ForWrite, true) as DBText;
+                            mmm = trans.GetObject(id1, OpenMode.ForRead, true) as DBText;
                             if (mmm.Layer.ToString() == "HL")
                             {
                                 var sz = mmm.TextString.Split(',');
@@ -359,8 +359,9 @@ namespace DamStability.Loads
 
 
             }
-            // This runs even when the selection was cancelled. Then r is 0, JJM is all zero, and
-            // the result cells come out as NaN or infinity.
+            // A cancelled selection draws no table.
+            if (res.Status != PromptStatus.OK)
+                return;
             wdyl_table(r, JJM, qz_s, qh);
         }
 

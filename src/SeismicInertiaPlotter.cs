@@ -162,10 +162,10 @@ namespace DamStability.Loads
                 PromptEntityResult per = ed.GetEntity(peo);
                 if (per.Status == PromptStatus.OK)
                 {
-                    polyline = tr.GetObject(per.ObjectId, OpenMode.ForRead) as Polyline;
+                    polyline = tr.GetObject(per.ObjectId, OpenMode.ForRead).Clone() as Polyline;
                 }
-                // The polyline is used after this transaction ends, so only values read from it
-                // are used later.
+                // The polyline is used after this transaction ends, so a copy outside the database
+                // is returned.
                 tr.Commit();
             }
             return polyline;
@@ -177,6 +177,8 @@ namespace DamStability.Loads
             Editor acEd = AcApp.DocumentManager.MdiActiveDocument.Editor;
             Entity entity = null;
             PromptSelectionResult result = acEd.GetSelection();
+            if (result.Status != PromptStatus.OK)
+                return;
             DBText myText = new DBText();
             Polyline myPolyline = new Polyline();
             double height = 0;     //竖直方向的高度值
@@ -197,14 +199,14 @@ namespace DamStability.Loads
                     SelectionSet selection = result.Value;
                     foreach (ObjectId objectID in selection.GetObjectIds())//处理选中对象集合  
                     {
-                        entity = (Entity)tran.GetObject(objectID, OpenMode.ForWrite, true);
+                        entity = (Entity)tran.GetObject(objectID, OpenMode.ForRead, true);
                         if (entity.GetType() == myText.GetType())
                         {
                             // Text on JJM holds "k,N" separated by a comma; a missing second field
                             // or non-numeric text throws.
                             if (entity.Layer.ToString() == "JJM")
                             {
-                                myText = (DBText)tran.GetObject(objectID, OpenMode.ForWrite, true);
+                                myText = (DBText)tran.GetObject(objectID, OpenMode.ForRead, true);
                                 a = myText.TextString.Split(',');
                                 k = double.Parse(a[0]);
                                 N = double.Parse(a[1]);
@@ -216,7 +218,7 @@ namespace DamStability.Loads
                         {
                             if (entity.Layer.ToString() == "JJM")
                             {
-                                myPolyline = (Polyline)tran.GetObject(objectID, OpenMode.ForWrite, true);
+                                myPolyline = (Polyline)tran.GetObject(objectID, OpenMode.ForRead, true);
                                 Point3d getmax = myPolyline.GetPoint3dAt(0);      //寻找多段线顶点的最高点坐标
                                 double maxy = getmax.Y;
                                 miny = getmax.Y;
@@ -238,15 +240,15 @@ namespace DamStability.Loads
                     // polyline before label heights can be taken.
                     foreach (ObjectId objectID in selection.GetObjectIds())//处理选中对象集合  
                     {
-                        entity = (Entity)tran.GetObject(objectID, OpenMode.ForWrite, true);
+                        entity = (Entity)tran.GetObject(objectID, OpenMode.ForRead, true);
                         if (entity.GetType() == myText.GetType())
                         {
-                            if (entity.Layer.ToString() == "DZHGXL")
+                            if (entity.Layer.ToString() == "DZHGXL" && double.TryParse(((DBText)entity).TextString, out _))
                             {
-                                myText = (DBText)tran.GetObject(objectID, OpenMode.ForWrite, true);
-                                // Each area label on layer DZHGXL becomes one strip. The text must
-                                // parse as a number, and more than 50 labels overflow the
-                                // 50-column array.
+                                myText = (DBText)tran.GetObject(objectID, OpenMode.ForRead, true);
+                                // Each area label on layer DZHGXL becomes one strip; texts that are
+                                // not a number, such as DZ's own force labels, are skipped. More
+                                // than 50 labels overflow the 50-column array.
                                 oo[0, TSDFX] = double.Parse(myText.TextString);                                //area数值
                                 // Height is measured from the label position, which FK places at
                                 // the strip centroid, up from the lowest vertex found in the first

@@ -75,12 +75,12 @@ namespace DamStability.Loads
                     //滑面
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         //判断图元类型
                         if (ent.GetType() == polyline.GetType())//polyline必须有一个输入值！不然循环语句就是一个错的
                         {
 
-                            polyline = (Polyline)trans.GetObject(id, OpenMode.ForWrite, true);
+                            polyline = (Polyline)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层必须加到里面
                             if (polyline.Layer.ToString() == "HDM")
                             {
@@ -130,12 +130,12 @@ namespace DamStability.Loads
                     //厚度
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         //判断图元类型
                         if (ent.GetType() == dbtext.GetType())//polyline必须有一个输入值！不然循环语句就是一个错的
                         {
 
-                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForWrite, true);
+                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层必须加到里面
                             if (dbtext.Layer.ToString() == "HDM")
                             {
@@ -171,11 +171,11 @@ namespace DamStability.Loads
                     int k = 0;
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         //判断图元类型
                         if (ent.GetType() == dbtext.GetType())
                         {
-                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForWrite, true);
+                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
                             if (dbtext.Layer.ToString() == "W")
                             {
@@ -217,11 +217,11 @@ namespace DamStability.Loads
                     k = 0;
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         //判断图元类型
                         if (ent.GetType() == dbtext.GetType())
                         {
-                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForWrite, true);
+                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
                             if (dbtext.Layer.ToString() == "G1")
                             {
@@ -254,11 +254,11 @@ namespace DamStability.Loads
                     k = 0;
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         //判断图元类型
                         if (ent.GetType() == dbtext.GetType())
                         {
-                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForWrite, true);
+                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
                             if (dbtext.Layer.ToString() == "G2")
                             {
@@ -289,11 +289,11 @@ namespace DamStability.Loads
                     k = 0;
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         //判断图元类型
                         if (ent.GetType() == dbtext.GetType())
                         {
-                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForWrite, true);
+                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
                             if (dbtext.Layer.ToString() == "U1")
                             {
@@ -324,11 +324,11 @@ namespace DamStability.Loads
                     k = 0;
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         //判断图元类型
                         if (ent.GetType() == dbtext.GetType())
                         {
-                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForWrite, true);
+                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
                             if (dbtext.Layer.ToString() == "U2")
                             {
@@ -359,11 +359,11 @@ namespace DamStability.Loads
                     k = 0;
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         //判断图元类型
                         if (ent.GetType() == dbtext.GetType())
                         {
-                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForWrite, true);
+                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
                             if (dbtext.Layer.ToString() == "U3")
                             {
@@ -394,11 +394,11 @@ namespace DamStability.Loads
                     k = 0;
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         //判断图元类型
                         if (ent.GetType() == dbtext.GetType())
                         {
-                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForWrite, true);
+                            dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
                             if (dbtext.Layer.ToString() == "H")
                             {
@@ -658,8 +658,6 @@ namespace DamStability.Loads
             double firstheight = 0;
             double secondheight = 0;//让这些变量的值先=0
 
-            // Drawing below runs whatever the selection status is. With nothing read, all points
-            // and levels are zero.
             if (psr.Status == PromptStatus.OK)
             {
                 using (Transaction trans = db.TransactionManager.StartTransaction())
@@ -670,13 +668,13 @@ namespace DamStability.Loads
                     //HDM信息提取函数
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         if (ent.GetType() == HMpl.GetType())//HDM信息提取函数
                         {
 
                             if (ent.Layer.ToString() == "HDM")
                             {
-                                HMpl = (Autodesk.AutoCAD.DatabaseServices.Polyline)trans.GetObject(id, OpenMode.ForWrite, true);
+                                HMpl = (Autodesk.AutoCAD.DatabaseServices.Polyline)trans.GetObject(id, OpenMode.ForRead, true);
                                 firstpoint = HMpl.GetPoint3dAt(0);
                                 secondpoint = HMpl.GetPoint3dAt(1);
                                 thirdpoint = HMpl.GetPoint3dAt(2);
@@ -692,13 +690,13 @@ namespace DamStability.Loads
 
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         if (ent.GetType() == YYLl.GetType())//水位信息提取
                         {
 
                             if (ent.Layer.ToString() == "SYSW")
                             {
-                                YYLl = (Autodesk.AutoCAD.DatabaseServices.Line)trans.GetObject(id, OpenMode.ForWrite, true);
+                                YYLl = (Autodesk.AutoCAD.DatabaseServices.Line)trans.GetObject(id, OpenMode.ForRead, true);
                                 // Only StartPoint.Y is used, so the water level is taken from the
                                 // first point of the line. If several lines are on one layer, the
                                 // last one wins.
@@ -706,7 +704,7 @@ namespace DamStability.Loads
                             }
                             if (ent.Layer.ToString() == "XYSW")
                             {
-                                YYLl = (Autodesk.AutoCAD.DatabaseServices.Line)trans.GetObject(id, OpenMode.ForWrite, true);
+                                YYLl = (Autodesk.AutoCAD.DatabaseServices.Line)trans.GetObject(id, OpenMode.ForRead, true);
 
                                 secondheight = YYLl.StartPoint.Y;
                             }
@@ -720,6 +718,9 @@ namespace DamStability.Loads
             }
 
             //输入得到了firstpoint,secondpoint,thirdpoint,firstheight,secondheight
+            // Nothing is drawn unless a slip line on layer HDM was read.
+            if (HMpl.NumberOfVertices == 0)
+                return;
 
             //绘图
             Point2d p11 = OffsetPointLeft(secondpoint, firstpoint, firstheight - firstpoint.Y);
@@ -922,13 +923,13 @@ namespace DamStability.Loads
 
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         if (ent.GetType() == dbtext.GetType())
                         {
                             if (ent.Layer.ToString() == "JJM")
                             {
 
-                                dbtext = (Autodesk.AutoCAD.DatabaseServices.DBText)trans.GetObject(id, OpenMode.ForWrite, true);
+                                dbtext = (Autodesk.AutoCAD.DatabaseServices.DBText)trans.GetObject(id, OpenMode.ForRead, true);
                                 string str = dbtext.TextString;
                                 char[] charset = { ',' };
                                 string[] result_str = str.Split(charset);
@@ -946,7 +947,7 @@ namespace DamStability.Loads
 
                             if (ent.Layer.ToString() == "JJM")
                             {
-                                polyline = (Autodesk.AutoCAD.DatabaseServices.Polyline)trans.GetObject(id, OpenMode.ForWrite, true);
+                                polyline = (Autodesk.AutoCAD.DatabaseServices.Polyline)trans.GetObject(id, OpenMode.ForRead, true);
                                 Point3d firstpoint = polyline.GetPoint3dAt(0);
                                 Point3d secondpoint = polyline.GetPoint3dAt(1);
 
@@ -1001,11 +1002,11 @@ namespace DamStability.Loads
 
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         //判断图元类型
                         if (ent.GetType() == dbtext.GetType())
                         {
-                            dbtext = (Autodesk.AutoCAD.DatabaseServices.DBText)trans.GetObject(id, OpenMode.ForWrite, true);
+                            dbtext = (Autodesk.AutoCAD.DatabaseServices.DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
                             if (dbtext.Layer.ToString() == "VL")
                             {
@@ -1040,11 +1041,11 @@ namespace DamStability.Loads
                     k = 0;
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         //判断图元类型
                         if (ent.GetType() == dbtext.GetType())
                         {
-                            dbtext = (Autodesk.AutoCAD.DatabaseServices.DBText)trans.GetObject(id, OpenMode.ForWrite, true);
+                            dbtext = (Autodesk.AutoCAD.DatabaseServices.DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
                             if (dbtext.Layer.ToString() == "U")
                             {
@@ -1085,11 +1086,11 @@ namespace DamStability.Loads
 
                     foreach (ObjectId id in ss.GetObjectIds())
                     {
-                        ent = (Entity)trans.GetObject(id, OpenMode.ForWrite, true);
+                        ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         //判断图元类型
                         if (ent.GetType() == dbtext.GetType())
                         {
-                            dbtext = (Autodesk.AutoCAD.DatabaseServices.DBText)trans.GetObject(id, OpenMode.ForWrite, true);
+                            dbtext = (Autodesk.AutoCAD.DatabaseServices.DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
                             if (dbtext.Layer.ToString() == "HL")
                             {

@@ -38,10 +38,10 @@ namespace DamStability.Loads
                     SelectionSet curSelSet = res.Value;
                     foreach (ObjectId id in curSelSet.GetObjectIds())
                     {
-                        ent = trans.GetObject(id, OpenMode.ForWrite, true) as Entity;
+                        ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
                         if (ent.GetType() == acText.GetType())
                         {
-                            acText = trans.GetObject(id, OpenMode.ForWrite, true) as DBText;
+                            acText = trans.GetObject(id, OpenMode.ForRead, true) as DBText;
                             // Each selected single-line text serves as an internal point. Its
                             // insertion position must lie inside a closed region for a boundary to
                             // be found.
@@ -78,7 +78,7 @@ namespace DamStability.Loads
                             // _index is static, so it keeps rising for as long as the add-in stays
                             // loaded. Each traced region gets the next color index, and exports
                             // later write that color as the material number. AutoCAD color indices
-                            // run from 1 to 255.
+                            // run from 1 to 255, so after 255 the counter starts again at 1.
                             pl.ColorIndex = _index;
 
                             ed.WriteMessage("_polygon ");
@@ -98,7 +98,7 @@ namespace DamStability.Loads
                     }
                     // The counter advances once per traced point, not per polyline, so every
                     // boundary found from one point shares a color.
-                    _index++;
+                    _index = _index % 255 + 1;
                     trans.Commit();
                 }
             }
@@ -118,8 +118,8 @@ namespace DamStability.Loads
                 ToModelSpace(DBText1(new Point3d(x + 5, y - 0.4, 0), "Fs", 0.3));
                 ToModelSpace(DBText_maxdis(new Point3d(x - 0.4, y + 3, 0), "Max_dis(m)", 0.3));
                 // Input file: the first line is the row count, then one comma-separated row of at
-                // least three numbers per line. The reader stays open after the command.
-                StreamReader streamRd = File.OpenText("C:\\CYDAREL\\Fs.txt");
+                // least three numbers per line. The reader is closed when the command ends.
+                using StreamReader streamRd = File.OpenText("C:\\CYDAREL\\Fs.txt");
                 string s0 = streamRd.ReadLine();
                 int siin = int.Parse(s0);
                 // There must be at least one row. With zero rows the [siin-1] lookups below fall
@@ -170,9 +170,9 @@ namespace DamStability.Loads
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
             //创建一个文件对象
-            FileStream fileStream = new FileStream("C:\\CYDAREL\\ctinput.txt", FileMode.Create);
+            using FileStream fileStream = new FileStream("C:\\CYDAREL\\ctinput.txt", FileMode.Create);
             //创建一个写入流对象
-            StreamWriter textFromFile = new StreamWriter(fileStream);
+            using StreamWriter textFromFile = new StreamWriter(fileStream);
 
             Entity ent = null;
             DBText acText = new DBText();
@@ -194,10 +194,10 @@ namespace DamStability.Loads
                         // First pass only counts closed polylines and Materials-layer texts so the
                         // arrays can be sized. The second pass must apply the same filters in the
                         // same order, or the indices will not match.
-                        ent = trans.GetObject(id, OpenMode.ForWrite, true) as Entity;
+                        ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
                         if (ent.GetType() == acPoly.GetType())
                         {
-                            acPoly = trans.GetObject(id, OpenMode.ForWrite, true) as Polyline;
+                            acPoly = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                             if (acPoly.Closed)
                             {
                                 siin++;
@@ -221,10 +221,10 @@ namespace DamStability.Loads
                     jiao = 0;
                     foreach (ObjectId id in curSelSet.GetObjectIds())
                     {
-                        ent = trans.GetObject(id, OpenMode.ForWrite, true) as Entity;
+                        ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
                         if (ent.GetType() == acPoly.GetType())
                         {
-                            acPoly = trans.GetObject(id, OpenMode.ForWrite, true) as Polyline;
+                            acPoly = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                             if (acPoly.Closed)
                             {
                                 // Rows 1 to 8 hold this element's 1-based slot numbers siin*8+1 to
@@ -472,9 +472,9 @@ namespace DamStability.Loads
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
 
             //创建一个文件对象
-            FileStream fileStream = new FileStream("C:\\CYDAREL\\ctinput_ele.txt", FileMode.Create);
+            using FileStream fileStream = new FileStream("C:\\CYDAREL\\ctinput_ele.txt", FileMode.Create);
             //创建一个写入流对象
-            StreamWriter textFromFile = new StreamWriter(fileStream);
+            using StreamWriter textFromFile = new StreamWriter(fileStream);
 
             Entity ent = null;
             PromptSelectionResult res;
@@ -489,10 +489,10 @@ namespace DamStability.Loads
                     int siin = 0;
                     foreach (ObjectId id in curSelSet.GetObjectIds())
                     {
-                        ent = trans.GetObject(id, OpenMode.ForWrite, true) as Entity;
+                        ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
                         if (ent.GetType() == acPoly.GetType())
                         {
-                            acPoly = trans.GetObject(id, OpenMode.ForWrite, true) as Polyline;
+                            acPoly = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                             if (acPoly.Closed)
                             {
                                 siin++;
@@ -504,10 +504,10 @@ namespace DamStability.Loads
                     siin = 0;
                     foreach (ObjectId id in curSelSet.GetObjectIds())
                     {
-                        ent = trans.GetObject(id, OpenMode.ForWrite, true) as Entity;
+                        ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
                         if (ent.GetType() == acPoly.GetType())
                         {
-                            acPoly = trans.GetObject(id, OpenMode.ForWrite, true) as Polyline;
+                            acPoly = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                             if (acPoly.Closed)
                             {
                                 y_zong[0, siin] = siin + 1;
@@ -618,6 +618,8 @@ namespace DamStability.Loads
             }
 
             Polyline pl1=GetPolyLine();
+            if (pl1 == null)
+                return;
             double le1 = pl1.Length;
             double[,] point1 = new double[NUM+1, 2];
             for (int it = 0; it < NUM + 1; it++)
@@ -634,6 +636,8 @@ namespace DamStability.Loads
                 
             }
             Polyline pl2 = GetPolyLine();
+            if (pl2 == null)
+                return;
             double le2 = pl2.Length;
             double[,] point2 = new double[NUM+1, 2];
             for (int it = 0; it < NUM + 1; it++)
@@ -692,7 +696,7 @@ namespace DamStability.Loads
             // Mesh file: node count, then "x,y" rows, then element count, then one row per
             // element. Each element row lists 1-based node numbers and ends with the color index
             // as its last field.
-            StreamReader streamRd = File.OpenText("C:\\CYDAREL\\mesh.txt");
+            using StreamReader streamRd = File.OpenText("C:\\CYDAREL\\mesh.txt");
             //姓名(节点坐标)
             string s0 = streamRd.ReadLine();
             int siin = int.Parse(s0);
@@ -737,6 +741,8 @@ namespace DamStability.Loads
             Editor ed = doc.Editor;
 
             Polyline pl = GetPolyLine();
+            if (pl == null)
+                return;
             ed.WriteMessage("_polygon ");
             for (int i = 0; i < pl.NumberOfVertices; i++)
             {
@@ -752,6 +758,8 @@ namespace DamStability.Loads
             Editor ed = doc.Editor;
 
             Polyline pl = GetPolyLine();
+            if (pl == null)
+                return;
             ed.WriteMessage("_cutpoly ");
             for (int i = 0; i < pl.NumberOfVertices; i++)
             {
@@ -776,12 +784,13 @@ namespace DamStability.Loads
             {
                 var prEntity = new PromptEntityOptions("选择多段线");
                 prEntity.SetRejectMessage("对象必须是多段线！");
-                // Only polylines can be picked. A cancelled pick returns null, which the callers
-                // here use without a check.
+                // Only polylines can be picked. A cancelled pick returns null, and the callers
+                // stop on it. The polyline is used after this transaction ends, so a copy outside
+                // the database is returned.
                 prEntity.AddAllowedClass(typeof(Polyline), false);
                 PromptEntityResult per = ed.GetEntity(prEntity);
                 if (per.Status == PromptStatus.OK)
-                    res = trans.GetObject(per.ObjectId, OpenMode.ForRead)
+                    res = trans.GetObject(per.ObjectId, OpenMode.ForRead).Clone()
                                                                  as Polyline;
                 trans.Commit();
             }
@@ -829,7 +838,7 @@ namespace DamStability.Loads
                             trans.AddNewlyCreatedDBObject(pl, true);
                         }
                     }
-                    _index++;
+                    _index = _index % 255 + 1;
                     trans.Commit();
                 }
             }
@@ -840,7 +849,7 @@ namespace DamStability.Loads
         [CommandMethod("plpoint")]
         static public void ExportCoordinatePoints()
         {
-            StreamReader streamRd = File.OpenText("C:\\Users\\cydarel\\Desktop\\1202\\EB2D\\coordinate.txt");
+            using StreamReader streamRd = File.OpenText("C:\\Users\\cydarel\\Desktop\\1202\\EB2D\\coordinate.txt");
             string s0 = streamRd.ReadLine();
             int siin = int.Parse(s0);
             double[,] name = new double[siin, 2];
@@ -884,7 +893,7 @@ namespace DamStability.Loads
                     SelectionSet curSelSet = res.Value;
                     foreach (ObjectId id in curSelSet.GetObjectIds())
                     {
-                        ent = trans.GetObject(id, OpenMode.ForWrite, true) as Entity;
+                        ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
                         // Only polylines on the PLDYWK layer are taken as sheet frames. Each frame
                         // is plotted separately, and a failure on one frame is reported without
                         // stopping the others.
@@ -893,7 +902,7 @@ namespace DamStability.Loads
                             if (ent.Layer.ToString() == "PLDYWK")
                             {
                                 
-                                acPoly11 = trans.GetObject(id, OpenMode.ForWrite, true) as Polyline;
+                                acPoly11 = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                                 extentsxy = new double[4];
 
                                // Vertices 0 and 2 are taken as opposite corners of the plot
@@ -1030,7 +1039,7 @@ namespace DamStability.Loads
                                 1,
                                 true, // Let's plot to file
                                               // Where should we plot to?
-                                "c:\\test-output"
+                                "c:\\test-output-" + rectangle[0] + "-" + rectangle[1]
                             );
 
                             // Which sheet are we plotting?
@@ -1187,7 +1196,7 @@ namespace DamStability.Loads
                         SelectionSet curSelSet = res.Value;
                         foreach (ObjectId id in curSelSet.GetObjectIds())
                         {
-                            ent = trans.GetObject(id, OpenMode.ForWrite, true) as Entity;
+                            ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
                             if (ent.GetType() == acTe1.GetType())
                             {
                                 // Every selected single-line text on TKBT1 gets the picked text's
@@ -1227,7 +1236,7 @@ namespace DamStability.Loads
                         SelectionSet curSelSet = res.Value;
                         foreach (ObjectId id in curSelSet.GetObjectIds())
                         {
-                            ent = trans.GetObject(id, OpenMode.ForWrite, true) as Entity;
+                            ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
                             if (ent.GetType() == acTe1.GetType())
                             {
                                 // Same replacement as XGBT1, limited to texts on the TKBT2 layer.
@@ -1268,7 +1277,7 @@ namespace DamStability.Loads
                 }
                 else
                 {
-                    obj = trans.GetObject(per.ObjectId, OpenMode.ForRead)
+                    obj = trans.GetObject(per.ObjectId, OpenMode.ForRead).Clone()
                                                                  as DBText;
                 }
 
@@ -1416,7 +1425,7 @@ namespace DamStability.Loads
                 }
                 else
                 {
-                    obj = trans.GetObject(per.ObjectId, OpenMode.ForRead)
+                    obj = trans.GetObject(per.ObjectId, OpenMode.ForRead).Clone()
                                                                  as DBText;
                 }
                 

@@ -75,7 +75,7 @@ namespace DamStability.Loads
                     SelectionSet sset = Pstext.Value;
                     foreach (ObjectId id in sset.GetObjectIds())
                     {
-                        ent = trans.GetObject(id, OpenMode.ForWrite, true) as Entity;
+                        ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
                         // An exact type comparison, so only plain DBText passes; MText or DBText
                         // subclasses are skipped even on the right layer.
                         if (ent.GetType() == dbtext.GetType())
@@ -84,7 +84,7 @@ namespace DamStability.Loads
                              
                             if (ent.Layer.ToString() == "slide_control")
                             {
-                                dbtext = trans.GetObject(id, OpenMode.ForWrite, true) as DBText;
+                                dbtext = trans.GetObject(id, OpenMode.ForRead, true) as DBText;
                                 // Splitting on '=' turns "Duration=30" into ["Duration", "30"];
                                 // only the first two parts are read, so a label must keep the
                                 // key=value form that ST writes.
@@ -100,15 +100,14 @@ namespace DamStability.Loads
                             // string is parsed as the design water level.
                             if (ent.Layer.ToString() == "SHEJISHUIWEI")
                             {
-                                dbtext = trans.GetObject(id, OpenMode.ForWrite, true) as DBText;
+                                dbtext = trans.GetObject(id, OpenMode.ForRead, true) as DBText;
                                 // When several such texts are selected, the last one handled wins;
                                 // the same goes for repeated keys in the labels above.
                                 shengs = double.Parse(dbtext.TextString);
                             }
                         }
                     }
-                    // Commit keeps the transaction's ForWrite opens from ending in an abort; the
-                    // texts themselves are not changed.
+                    // The texts are only read, so they are opened for read and not changed.
                     trans.Commit();
                 }
             }
@@ -148,7 +147,7 @@ namespace DamStability.Loads
             // The first line holds "layer count,column count". Each following line gives one
             // layer's values in row order, overwriting the defaults for the first n2 layers only;
             // layers past n2 keep the defaults.
-            StreamReader sr = File.OpenText(@"C:\CYDAREL\SLIDE_MAT_UTF8.txt");
+            using StreamReader sr = File.OpenText(@"C:\CYDAREL\SLIDE_MAT_UTF8.txt");
             string temp = sr.ReadLine();
             string[] temp1 = temp.Split(',');
             // n2 above 20 or m2 above 6 runs past the bounds of mat and throws. A short line in
@@ -168,8 +167,7 @@ namespace DamStability.Loads
                 }
             }
 
-            // The reader is closed only after all n2 lines have parsed; a parse error leaves it
-            // open.
+            // The reader is closed here, or when the command ends if a line fails to parse.
             sr.Close();
             #endregion
 

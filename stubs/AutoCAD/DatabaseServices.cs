@@ -41,6 +41,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId ObjectId { get; internal set; }
         public bool IsErased { get; private set; }
         public void Erase() { IsErased = true; }
+
+        /// <summary>A copy that is not in a database.</summary>
+        public virtual object Clone()
+        {
+            var copy = (DBObject)MemberwiseClone();
+            copy.Database = null;
+            copy.Handle = 0;
+            copy.ObjectId = ObjectId.Null;
+            return copy;
+        }
     }
 
     public static class HostApplicationServices
@@ -229,7 +239,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class Polyline : Curve
     {
-        readonly List<Point2d> vertices = new List<Point2d>();
+        List<Point2d> vertices = new List<Point2d>();
         public bool Closed { get; set; }
         public double ConstantWidth { get; set; }
         public int NumberOfVertices => vertices.Count;
@@ -238,6 +248,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Point3d GetPoint3dAt(int index) => new Point3d(vertices[index].X, vertices[index].Y, 0);
         internal override bool IsClosed => Closed;
         internal override IList<Point2d> Points => vertices;
+
+        public override object Clone()
+        {
+            var copy = (Polyline)base.Clone();
+            copy.vertices = new List<Point2d>(vertices);
+            return copy;
+        }
 
         internal override string Geometry =>
             (Closed ? "closed " : "") + (ConstantWidth != 0 ? "width=" + Format(ConstantWidth) + " " : "") + string.Join(" ", vertices.Select(Format));

@@ -29,6 +29,8 @@ namespace DamStability.Loads.Tests
             Assert.Matches("Polyline layer=0 color=\\d+ LineWeight050 closed \\(20.000,0.000\\)", transcript);
             Assert.Contains("_polygon (0.000 0.000) (10.000 0.000) (10.000 10.000) (0.000 10.000) \n", transcript);
             Assert.Contains("_cutpoly (20.000 0.000) (30.000 0.000) (30.000 10.000) \n", transcript);
+
+            Assert.DoesNotContain("Exception", Host.Run("PPA\n\nPPC\n\n"));
         }
 
         [Fact]
@@ -76,6 +78,8 @@ namespace DamStability.Loads.Tests
             Assert.Equal(100, Regex.Matches(transcript, "Polyline layer=0 color=256 closed").Count);
             Assert.Contains("closed (0.000,0.000) (0.245,0.000) (0.245,1.000) (0.000,1.000)", transcript);
             Assert.Contains("closed (7.553,9.000) (10.000,9.000) (10.000,10.000) (7.553,10.000)", transcript);
+
+            Assert.DoesNotContain("Exception", Host.Run("PLINE\n0,0\n0,10\n\nlld\n0,5\n\n"));
         }
 
         [Fact]

@@ -8,6 +8,7 @@ namespace DamStability.Loads.Tests
     public class SeismicTests
     {
         const string Section = "PLINE\n0,0\n20,0\n0,30\nC\n";
+        const string Strips = Section + "TDZ\n2,2\nFK\n10,0\nLAYER\nJJM\nTEXT\n15,25\n1\n0.2,1\n";
 
         [Fact]
         public void TDZ_copies_the_outline_around_the_point_onto_JJM()
@@ -40,8 +41,7 @@ namespace DamStability.Loads.Tests
         [Fact]
         public void DZ_tabulates_and_plots_the_inertia_forces_and_labels_both_directions()
         {
-            string transcript = Host.Run(Section + "TDZ\n2,2\nFK\n10,0\nLAYER\nJJM\nTEXT\n15,25\n1\n0.2,1\n" +
-                "DZ\n-1,-1 21,31\n40,0\n0,-80\n40,-40\n");
+            string transcript = Host.Run(Strips + "DZ\n-1,-1 21,31\n40,0\n0,-80\n40,-40\n");
             Assert.Contains("根部弯矩为：2601.04", transcript);
             Assert.Contains("(105.000,-1.500) height=1.000 \"惯性力Fi/kN\"", transcript);
             Assert.Contains("(105.000,-49.500) height=1.000 \"210.000\"", transcript);
@@ -49,6 +49,10 @@ namespace DamStability.Loads.Tests
             Assert.Matches("Polyline layer=0 color=256 \\(1\\.107,-79\\.011\\)( \\([0-9.]+,-[0-9.]+\\)){14}\n", transcript);
             Assert.Contains("DBText layer=DZHGXL color=256 (40.000,-40.000) height=1.000 \"地震惯性力(←),210.000,-2601.046,-2601.046\"", transcript);
             Assert.Contains("DBText layer=DZHGXL color=256 (40.000,-43.000) height=1.000 \"地震惯性力(→),-210.000,2601.046,2601.046\"", transcript);
+
+            // Run again over its own force labels, which are on DZHGXL too but not strip areas.
+            string again = Host.Run(Strips + "DZ\n-1,-1 21,31\n40,0\n0,-80\n10,20\nDZ\n-1,-1 21,31\n60,0\n0,-120\n10,10\n");
+            Assert.Equal(2, Regex.Matches(again, "根部弯矩为：2601.04").Count);
         }
     }
 }

@@ -49,14 +49,16 @@ namespace DamStability.Loads.Tests
         }
 
         [Fact]
-        public void SPLOT_plots_the_frame_window_to_the_file()
+        public void SPLOT_plots_each_frame_window_to_its_own_file()
         {
             using var dir = new WorkingDirectory();
-            Host.Run(Sheet + "SPLOT\n-1,-1 106,150\n");
-            string plot = dir.Read("c:\\test-output");
+            Host.Run(Sheet + "CRTK\n0,200\nSPLOT\n-1,-1 106,350\n");
+            string plot = dir.Read("c:\\test-output-0-0");
             Assert.StartsWith("device: pdfFactory Pro (3.x)\nmedia: A4\nwindow: (0.000,0.000) (105.000,148.500)\n", plot);
             Assert.Contains("DBText layer=TKBT1 color=256 (36.250,141.000) height=2.000 \"XXXXXX工程\"", plot);
             Assert.DoesNotContain("新工程", plot);
+            Assert.DoesNotContain("(36.250,341.000)", plot);
+            Assert.StartsWith("device: pdfFactory Pro (3.x)\nmedia: A4\nwindow: (0.000,200.000) (105.000,348.500)\n", dir.Read("c:\\test-output-0-200"));
         }
 
         [Fact]

@@ -38,6 +38,9 @@ namespace DamStability.Loads.Tests
             Assert.Contains("closed (-10.000,0.000) (0.000,10.000) (0.000,0.000)", transcript);
             Assert.Contains("closed (10.000,-10.000) (22.000,-10.000) (10.000,2.000)", transcript);
             Assert.Contains("closed (20.000,-5.000) (27.000,-5.000) (20.000,2.000)", transcript);
+
+            string cancelled = Host.Run(SlipAndWater + "YYL\n\n");
+            Assert.DoesNotContain("layer=0", cancelled);
         }
 
         // Planes 45° over 14.142 and 26.565° over 11.180; W 2500, G1 400, G2 600, U1 100, U2 80,
