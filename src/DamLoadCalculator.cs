@@ -360,7 +360,7 @@ namespace DamStability.Loads
 
             }
             // A cancelled selection draws no table.
-            if (res.Status != PromptStatus.OK)
+            else
                 return;
             wdyl_table(r, JJM, qz_s, qh);
         }

@@ -177,8 +177,6 @@ namespace DamStability.Loads
             Editor acEd = AcApp.DocumentManager.MdiActiveDocument.Editor;
             Entity entity = null;
             PromptSelectionResult result = acEd.GetSelection();
-            if (result.Status != PromptStatus.OK)
-                return;
             DBText myText = new DBText();
             Polyline myPolyline = new Polyline();
             double height = 0;     //竖直方向的高度值
@@ -262,6 +260,9 @@ namespace DamStability.Loads
                     tran.Commit();
                 }
             }
+            // A cancelled selection draws nothing.
+            else
+                return;
             // Bubble sort of whole columns by height (row 1), so the table and curve run bottom to
             // top. All six rows move together so each strip's data stays in one column.
             for (int NN = 0; NN < TSDFX - 1; NN++)
