@@ -4,12 +4,11 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using System;
-using System.Linq;
 namespace DamStability.Loads
 {
     public class DamLoadCalculator
     {
-        [Autodesk.AutoCAD.Runtime.CommandMethod("WW")]
+        [CommandMethod("WW")]
         public void wendingyl()
         {
             Database db = Autodesk.AutoCAD.ApplicationServices.Core.
@@ -490,7 +489,7 @@ namespace DamStability.Loads
 
         }
 
-        [Autodesk.AutoCAD.Runtime.CommandMethod("JM")]
+        [CommandMethod("JM")]
         public void DrawBaseSegment()
         {
             Database db = HostApplicationServices.WorkingDatabase;
@@ -519,7 +518,7 @@ namespace DamStability.Loads
             common.SetCurrentLayer(layer, db);
         }
 
-        [Autodesk.AutoCAD.Runtime.CommandMethod("BQWDYL")]
+        [CommandMethod("BQWDYL")]
         public void DrawLegendTable()
         {
             Database db = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;

@@ -1,4 +1,3 @@
-using Autodesk.AutoCAD.ApplicationServices;
 using Core = Autodesk.AutoCAD.ApplicationServices.Core;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.Windows;

@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using System.Text;
 using System.IO;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.ApplicationServices;

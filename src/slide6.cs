@@ -1,20 +1,11 @@
 using System;
 
 using Autodesk.AutoCAD.Runtime;
-using Autodesk.AutoCAD.ApplicationServices;
 using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.EditorInput;
 using System.IO;
-
-using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.Geometry;
-using Autodesk.AutoCAD.Runtime;
-using dbcmd = Autodesk.AutoCAD.DatabaseServices;
-using geo = Autodesk.AutoCAD.Geometry;
-using Autodesk.AutoCAD.EditorInput;
-using ed = Autodesk.AutoCAD.EditorInput;
 
 namespace DamStability.Loads
 {      
