@@ -9,16 +9,16 @@ namespace DamStability.Loads
     public class DamLoadCalculator
     {
         [CommandMethod("WW")]
-        public void wendingyl()
+        public void ComputeStabilityAndStress()
         {
             Database db = Autodesk.AutoCAD.ApplicationServices.Core.
             Application.DocumentManager.MdiActiveDocument.Database;
             Editor ed = Autodesk.AutoCAD.ApplicationServices.Core.
             Application.DocumentManager.MdiActiveDocument.Editor;
-            Autodesk.AutoCAD.DatabaseServices.Entity entity_1 = null;
+            Entity ent = null;
             PromptSelectionResult res = ed.GetSelection();
-            DBText mmm = new DBText();
-            Polyline mmm_line = new Polyline();
+            DBText text = new DBText();
+            Polyline baseLine = new Polyline();
             // Slot layout. 0 is the base width, 1 is c and 2 is f, all read from the text on layer
             // JJM. 3 and 4 are the base line's midpoint, 5 its angle in degrees, 6 its length, and
             // 7 to 10 the two end points. 11 and 12 hold the positive and negative vertical force
@@ -26,66 +26,66 @@ namespace DamStability.Loads
             double[] JJM = new double[15];
             // There are nine columns and at most 100 rows, counting the headings, total and result
             // rows. Selecting more load texts than that throws IndexOutOfRangeException.
-            string[,] qz_s = new string[9, 100];
-            double[] qh = new double[9];
-            qh[0] = 0;
-            qh[1] = 0;
-            qh[2] = 0;
-            qh[3] = 0;
-            qh[4] = 0;
-            qh[5] = 0;
-            qh[6] = 0;
-            qh[7] = 0;
-            qh[8] = 0;
-            int r = 0;
+            string[,] cells = new string[9, 100];
+            double[] sums = new double[9];
+            sums[0] = 0;
+            sums[1] = 0;
+            sums[2] = 0;
+            sums[3] = 0;
+            sums[4] = 0;
+            sums[5] = 0;
+            sums[6] = 0;
+            sums[7] = 0;
+            sums[8] = 0;
+            int row = 0;
             if (res.Status == PromptStatus.OK)
             {
                 using (Transaction trans = db.TransactionManager.StartTransaction())
                 {
-                    SelectionSet get_set = res.Value;
+                    SelectionSet selection = res.Value;
                     // This pass must run before the load passes, because every lever arm below is
                     // measured from JJM[7] (the first end point) or JJM[3] (the midpoint). If no
                     // JJM text or polyline is selected, those slots stay zero.
-                    foreach (ObjectId id in get_set.GetObjectIds())
+                    foreach (ObjectId id in selection.GetObjectIds())
                     {
-                        entity_1 = trans.GetObject(id, OpenMode.ForRead, true) as Autodesk.AutoCAD.DatabaseServices.Entity;
+                        ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
                         // Exact type comparison, so only plain DBText matches, never a derived
                         // type.
-                        if (entity_1.GetType() == mmm.GetType())
+                        if (ent.GetType() == text.GetType())
                         {
-                            if (entity_1.Layer.ToString() == "JJM")
+                            if (ent.Layer.ToString() == "JJM")
                             {
-                                mmm = trans.GetObject(id, OpenMode.ForRead, true) as DBText;
+                                text = trans.GetObject(id, OpenMode.ForRead, true) as DBText;
                                 // Each text is comma-separated and parsed with double.Parse under
                                 // the current culture. A missing field or a non-numeric field
                                 // throws.
-                                var sz = mmm.TextString.Split(',');
-                                JJM[0] = double.Parse(sz[0]);
-                                JJM[1] = double.Parse(sz[1]);
-                                JJM[2] = double.Parse(sz[2]);
+                                var fields = text.TextString.Split(',');
+                                JJM[0] = double.Parse(fields[0]);
+                                JJM[1] = double.Parse(fields[1]);
+                                JJM[2] = double.Parse(fields[2]);
                             }
                         }
-                        if (entity_1.GetType() == mmm_line.GetType())
+                        if (ent.GetType() == baseLine.GetType())
                         {
-                            if (entity_1.Layer.ToString() == "JJM")
+                            if (ent.Layer.ToString() == "JJM")
                             {
-                                mmm_line = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
+                                baseLine = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                                 // Only the first two vertices are read. Any further vertices are
                                 // ignored.
-                                var pt1 = mmm_line.GetPoint3dAt(0);
-                                var pt2 = mmm_line.GetPoint3dAt(1);
-                                var jl = (pt1.X - pt2.X) * (pt1.X - pt2.X) + (pt1.Y - pt2.Y) * (pt1.Y - pt2.Y);
-                                jl = System.Math.Sqrt(jl);
+                                var pt1 = baseLine.GetPoint3dAt(0);
+                                var pt2 = baseLine.GetPoint3dAt(1);
+                                var length = (pt1.X - pt2.X) * (pt1.X - pt2.X) + (pt1.Y - pt2.Y) * (pt1.Y - pt2.Y);
+                                length = Math.Sqrt(length);
                                 // The angle comes from Asin of dy over the length, so it always
                                 // lies between -90 and 90 degrees. The direction in x is lost. For
                                 // example, from (0,0) to (10,1) the length is 10.05 and the angle
                                 // is about 5.71°.
-                                var jd = (pt2.Y - pt1.Y) * 1.0 / jl;
-                                jd = System.Math.Asin(jd) / System.Math.PI * 180;
+                                var angle = (pt2.Y - pt1.Y) / length;
+                                angle = Math.Asin(angle) / Math.PI * 180;
                                 JJM[3] = (pt1.X + pt2.X) / 2.0;
                                 JJM[4] = (pt1.Y + pt2.Y) / 2.0;
-                                JJM[5] = jd;
-                                JJM[6] = jl;
+                                JJM[5] = angle;
+                                JJM[6] = length;
                                 JJM[7] = pt1.X;
                                 JJM[8] = pt1.Y;
                                 JJM[9] = pt2.X;
@@ -93,265 +93,265 @@ namespace DamStability.Loads
                             }
                         }
                     }
-                    qz_s[0, r] = "竖向荷载";
-                    qz_s[1, r] = "面积/m2";
-                    qz_s[2, r] = "厚度/m";
-                    qz_s[3, r] = "密度/t/m3";
-                    qz_s[4, r] = "倾覆力臂/m";
-                    qz_s[5, r] = "弯矩力臂/m";
-                    qz_s[6, r] = "重量/kN↓";
-                    qz_s[7, r] = "倾矩/kN·m";
-                    qz_s[8, r] = "弯矩/kN·m";
-                    r = r + 1;
+                    cells[0, row] = "竖向荷载";
+                    cells[1, row] = "面积/m2";
+                    cells[2, row] = "厚度/m";
+                    cells[3, row] = "密度/t/m3";
+                    cells[4, row] = "倾覆力臂/m";
+                    cells[5, row] = "弯矩力臂/m";
+                    cells[6, row] = "重量/kN↓";
+                    cells[7, row] = "倾矩/kN·m";
+                    cells[8, row] = "弯矩/kN·m";
+                    row = row + 1;
 
-                    foreach (ObjectId id1 in get_set.GetObjectIds())
+                    foreach (ObjectId id1 in selection.GetObjectIds())
                     {
-                        entity_1 = trans.GetObject(id1, OpenMode.ForRead, true) as Autodesk.AutoCAD.DatabaseServices.Entity;
-                        if (entity_1.GetType() == mmm.GetType())
+                        ent = trans.GetObject(id1, OpenMode.ForRead, true) as Entity;
+                        if (ent.GetType() == text.GetType())
                         {
-                            mmm = trans.GetObject(id1, OpenMode.ForRead, true) as DBText;
-                            if (mmm.Layer.ToString() == "VL")
+                            text = trans.GetObject(id1, OpenMode.ForRead, true) as DBText;
+                            if (text.Layer.ToString() == "VL")
                             {
-                                var sz = mmm.TextString.Split(',');
-                                qz_s[0, r] = sz[0];
-                                qz_s[1, r] = sz[1];
-                                qz_s[2, r] = sz[2];
-                                qz_s[3, r] = sz[3];
+                                var fields = text.TextString.Split(',');
+                                cells[0, row] = fields[0];
+                                cells[1, row] = fields[1];
+                                cells[2, row] = fields[2];
+                                cells[3, row] = fields[3];
                                 // Overturning arms are measured in x from the first end point, and
                                 // moment arms from the midpoint. A text left of either point gives
                                 // a negative arm.
-                                qz_s[4, r] = (mmm.Position.X - JJM[7]).ToString("F3");
-                                qz_s[5, r] = (mmm.Position.X - JJM[3]).ToString("F3");
+                                cells[4, row] = (text.Position.X - JJM[7]).ToString("F3");
+                                cells[5, row] = (text.Position.X - JJM[3]).ToString("F3");
                                 // Weight is area × thickness × density × 10, taking g as 10 kN/t.
                                 // For example, 2 m² × 21 m × 2.5 t/m³ × 10 = 1050 kN. The result
                                 // is stored rounded to three decimals and parsed back, so the sums
                                 // below add up the rounded values.
-                                qz_s[6, r] = (double.Parse(qz_s[1, r]) * double.Parse(qz_s[2, r]) * double.Parse(qz_s[3, r]) * 10).ToString("F3");
-                                qz_s[7, r] = ((mmm.Position.X - JJM[7]) * double.Parse(qz_s[6, r])).ToString("F3");
-                                qz_s[8, r] = ((mmm.Position.X - JJM[3]) * double.Parse(qz_s[6, r])).ToString("F3");
-                                var jsjl = double.Parse(qz_s[6, r]);
-                                if (jsjl > 0)
+                                cells[6, row] = (double.Parse(cells[1, row]) * double.Parse(cells[2, row]) * double.Parse(cells[3, row]) * 10).ToString("F3");
+                                cells[7, row] = ((text.Position.X - JJM[7]) * double.Parse(cells[6, row])).ToString("F3");
+                                cells[8, row] = ((text.Position.X - JJM[3]) * double.Parse(cells[6, row])).ToString("F3");
+                                var force = double.Parse(cells[6, row]);
+                                if (force > 0)
                                 {
-                                    JJM[11] = JJM[11] + double.Parse(qz_s[6, r]);
+                                    JJM[11] = JJM[11] + double.Parse(cells[6, row]);
                                 }
                                 else
                                 {
-                                    JJM[12] = JJM[12] + double.Parse(qz_s[6, r]);
+                                    JJM[12] = JJM[12] + double.Parse(cells[6, row]);
                                 }
-                                var jsjl1 = double.Parse(qz_s[7, r]);
-                                if (jsjl1 > 0)
+                                var moment = double.Parse(cells[7, row]);
+                                if (moment > 0)
                                 {
-                                    JJM[13] = JJM[13] + double.Parse(qz_s[7, r]);
+                                    JJM[13] = JJM[13] + double.Parse(cells[7, row]);
                                 }
                                 else
                                 {
-                                    JJM[14] = JJM[14] + double.Parse(qz_s[7, r]);
+                                    JJM[14] = JJM[14] + double.Parse(cells[7, row]);
                                 }
-                                qh[0] = qh[0] + double.Parse(qz_s[6, r]);
-                                // qh slots: 0 to 2 hold the vertical force, overturning moment and
+                                sums[0] = sums[0] + double.Parse(cells[6, row]);
+                                // sums slots: 0 to 2 hold the vertical force, overturning moment and
                                 // bending moment totals, 3 to 5 the same for uplift, and 6 to 8
                                 // for horizontal loads.
-                                qh[1] = qh[1] + double.Parse(qz_s[7, r]);
-                                qh[2] = qh[2] + double.Parse(qz_s[8, r]);
-                                r = r + 1;
+                                sums[1] = sums[1] + double.Parse(cells[7, row]);
+                                sums[2] = sums[2] + double.Parse(cells[8, row]);
+                                row = row + 1;
                             }
 
                         }
 
                     }
-                    qz_s[0, r] = "Σ";
-                    qz_s[1, r] = "/";
-                    qz_s[2, r] = "/";
-                    qz_s[3, r] = "/";
-                    qz_s[4, r] = "/";
-                    qz_s[5, r] = "/";
-                    qz_s[6, r] = (qh[0]).ToString("F3");
-                    qz_s[7, r] = (qh[1]).ToString("F3");
-                    qz_s[8, r] = (qh[2]).ToString("F3");
-                    r = r + 1;
-                    foreach (ObjectId id1 in get_set.GetObjectIds())
+                    cells[0, row] = "Σ";
+                    cells[1, row] = "/";
+                    cells[2, row] = "/";
+                    cells[3, row] = "/";
+                    cells[4, row] = "/";
+                    cells[5, row] = "/";
+                    cells[6, row] = sums[0].ToString("F3");
+                    cells[7, row] = sums[1].ToString("F3");
+                    cells[8, row] = sums[2].ToString("F3");
+                    row = row + 1;
+                    foreach (ObjectId id1 in selection.GetObjectIds())
                     {
-                        entity_1 = trans.GetObject(id1, OpenMode.ForRead, true) as Autodesk.AutoCAD.DatabaseServices.Entity;
-                        if (entity_1.GetType() == mmm.GetType())
+                        ent = trans.GetObject(id1, OpenMode.ForRead, true) as Entity;
+                        if (ent.GetType() == text.GetType())
                         {
-                            mmm = trans.GetObject(id1, OpenMode.ForRead, true) as DBText;
-                            if (mmm.Layer.ToString() == "U")
+                            text = trans.GetObject(id1, OpenMode.ForRead, true) as DBText;
+                            if (text.Layer.ToString() == "U")
                             {
-                                var sz = mmm.TextString.Split(',');
-                                qz_s[0, r] = sz[0];
-                                qz_s[1, r] = sz[1];
-                                qz_s[2, r] = sz[2];
-                                qz_s[3, r] = sz[3];
+                                var fields = text.TextString.Split(',');
+                                cells[0, row] = fields[0];
+                                cells[1, row] = fields[1];
+                                cells[2, row] = fields[2];
+                                cells[3, row] = fields[3];
                                 // Uplift uses the same area × thickness × density × 10 form but
                                 // with the sign flipped, so it always lands in JJM[12] when the
                                 // inputs are positive.
-                                qz_s[6, r] = (double.Parse(qz_s[1, r]) * double.Parse(qz_s[2, r]) * double.Parse(qz_s[3, r]) * -10).ToString("F3");
+                                cells[6, row] = (double.Parse(cells[1, row]) * double.Parse(cells[2, row]) * double.Parse(cells[3, row]) * -10).ToString("F3");
                                 // Projects the text position onto the base line. The parameter a
                                 // is the dot product divided by the squared length, so a point
                                 // over the midpoint gives a = 0.5. x1 and y1 are the foot of that
                                 // projection.
-                                var a = (JJM[9] - JJM[7]) * (mmm.Position.X - JJM[7]) + (JJM[10] - JJM[8]) * (mmm.Position.Y - JJM[8]);
+                                var a = (JJM[9] - JJM[7]) * (text.Position.X - JJM[7]) + (JJM[10] - JJM[8]) * (text.Position.Y - JJM[8]);
                                 a = a / JJM[6] / JJM[6];
                                 var x1 = JJM[7] + (JJM[9] - JJM[7]) * a;
                                 var y1 = JJM[8] + (JJM[10] - JJM[8]) * a;
-                                var jl1 = (x1 - JJM[7]) * (x1 - JJM[7]) + (y1 - JJM[8]) * (y1 - JJM[8]);
-                                jl1 = System.Math.Sqrt(jl1);
-                                qz_s[7, r] = (double.Parse(qz_s[1, r]) * double.Parse(qz_s[2, r]) * double.Parse(qz_s[3, r]) * -10 * jl1).ToString("F3");
-                                var jl2 = (x1 - JJM[3]) * (x1 - JJM[3]) + (y1 - JJM[4]) * (y1 - JJM[4]);
-                                jl2 = System.Math.Sqrt(jl2);
-                                // jl1 is a distance from the first end point and never negative.
-                                // jl2 takes a sign only from x, turning negative left of the
+                                var endArm = (x1 - JJM[7]) * (x1 - JJM[7]) + (y1 - JJM[8]) * (y1 - JJM[8]);
+                                endArm = Math.Sqrt(endArm);
+                                cells[7, row] = (double.Parse(cells[1, row]) * double.Parse(cells[2, row]) * double.Parse(cells[3, row]) * -10 * endArm).ToString("F3");
+                                var midArm = (x1 - JJM[3]) * (x1 - JJM[3]) + (y1 - JJM[4]) * (y1 - JJM[4]);
+                                midArm = Math.Sqrt(midArm);
+                                // endArm is a distance from the first end point and never negative.
+                                // midArm takes a sign only from x, turning negative left of the
                                 // midpoint, which matches the sign of the vertical-load arms.
                                 if (x1 < JJM[3])
                                 {
-                                    jl2 = -jl2;
+                                    midArm = -midArm;
                                 }
-                                qz_s[8, r] = (double.Parse(qz_s[1, r]) * double.Parse(qz_s[2, r]) * double.Parse(qz_s[3, r]) * -10 * jl2).ToString("F3");
-                                qz_s[4, r] = jl1.ToString("F3");
-                                qz_s[5, r] = jl2.ToString("F3");
-                                var jsjl = double.Parse(qz_s[6, r]);
-                                if (jsjl > 0)
+                                cells[8, row] = (double.Parse(cells[1, row]) * double.Parse(cells[2, row]) * double.Parse(cells[3, row]) * -10 * midArm).ToString("F3");
+                                cells[4, row] = endArm.ToString("F3");
+                                cells[5, row] = midArm.ToString("F3");
+                                var force = double.Parse(cells[6, row]);
+                                if (force > 0)
                                 {
-                                    JJM[11] = JJM[11] + double.Parse(qz_s[6, r]);
+                                    JJM[11] = JJM[11] + double.Parse(cells[6, row]);
                                 }
                                 else
                                 {
-                                    JJM[12] = JJM[12] + double.Parse(qz_s[6, r]);
+                                    JJM[12] = JJM[12] + double.Parse(cells[6, row]);
                                 }
-                                var jsjl1 = double.Parse(qz_s[7, r]);
-                                if (jsjl1 > 0)
+                                var moment = double.Parse(cells[7, row]);
+                                if (moment > 0)
                                 {
-                                    JJM[13] = JJM[13] + double.Parse(qz_s[7, r]);
+                                    JJM[13] = JJM[13] + double.Parse(cells[7, row]);
                                 }
                                 else
                                 {
-                                    JJM[14] = JJM[14] + double.Parse(qz_s[7, r]);
+                                    JJM[14] = JJM[14] + double.Parse(cells[7, row]);
                                 }
-                                qh[3] = qh[3] + double.Parse(qz_s[6, r]);
-                                qh[4] = qh[4] + double.Parse(qz_s[7, r]);
-                                qh[5] = qh[5] + double.Parse(qz_s[8, r]);
-                                r = r + 1;
+                                sums[3] = sums[3] + double.Parse(cells[6, row]);
+                                sums[4] = sums[4] + double.Parse(cells[7, row]);
+                                sums[5] = sums[5] + double.Parse(cells[8, row]);
+                                row = row + 1;
                             }
 
                         }
 
                     }
-                    qz_s[0, r] = "水平荷载";
-                    qz_s[1, r] = "面积/m2";
-                    qz_s[2, r] = "厚度/m";
-                    qz_s[3, r] = "密度/t/m3";
-                    qz_s[4, r] = "倾覆力臂/m";
-                    qz_s[5, r] = "弯矩力臂/m";
-                    qz_s[6, r] = "推力/kN←";
-                    qz_s[7, r] = "倾矩/kN·m";
-                    qz_s[8, r] = "弯矩/kN·m";
-                    r = r + 1;
-                    foreach (ObjectId id1 in get_set.GetObjectIds())
+                    cells[0, row] = "水平荷载";
+                    cells[1, row] = "面积/m2";
+                    cells[2, row] = "厚度/m";
+                    cells[3, row] = "密度/t/m3";
+                    cells[4, row] = "倾覆力臂/m";
+                    cells[5, row] = "弯矩力臂/m";
+                    cells[6, row] = "推力/kN←";
+                    cells[7, row] = "倾矩/kN·m";
+                    cells[8, row] = "弯矩/kN·m";
+                    row = row + 1;
+                    foreach (ObjectId id1 in selection.GetObjectIds())
                     {
-                        entity_1 = trans.GetObject(id1, OpenMode.ForRead, true) as Autodesk.AutoCAD.DatabaseServices.Entity;
-                        if (entity_1.GetType() == mmm.GetType())
+                        ent = trans.GetObject(id1, OpenMode.ForRead, true) as Entity;
+                        if (ent.GetType() == text.GetType())
                         {
-                            mmm = trans.GetObject(id1, OpenMode.ForRead, true) as DBText;
-                            if (mmm.Layer.ToString() == "HL")
+                            text = trans.GetObject(id1, OpenMode.ForRead, true) as DBText;
+                            if (text.Layer.ToString() == "HL")
                             {
-                                var sz = mmm.TextString.Split(',');
-                                qz_s[0, r] = sz[0];
-                                qz_s[1, r] = sz[1];
-                                qz_s[2, r] = sz[2];
-                                qz_s[3, r] = sz[3];
-                                qz_s[4, r] = (mmm.Position.Y - JJM[8]).ToString("F3"); ;
-                                qz_s[5, r] = (mmm.Position.Y - JJM[4]).ToString("F3"); ;
-                                qz_s[6, r] = (double.Parse(qz_s[1, r]) * double.Parse(qz_s[2, r]) * double.Parse(qz_s[3, r]) * 10).ToString("F3");
+                                var fields = text.TextString.Split(',');
+                                cells[0, row] = fields[0];
+                                cells[1, row] = fields[1];
+                                cells[2, row] = fields[2];
+                                cells[3, row] = fields[3];
+                                cells[4, row] = (text.Position.Y - JJM[8]).ToString("F3");
+                                cells[5, row] = (text.Position.Y - JJM[4]).ToString("F3");
+                                cells[6, row] = (double.Parse(cells[1, row]) * double.Parse(cells[2, row]) * double.Parse(cells[3, row]) * 10).ToString("F3");
                                 // Thrust acting on a text left of the base midpoint is taken as
                                 // pointing the other way, so it gets a negative sign.
-                                if (mmm.Position.X < JJM[3])
+                                if (text.Position.X < JJM[3])
                                 {
-                                    qz_s[6, r] = (double.Parse(qz_s[1, r]) * double.Parse(qz_s[2, r]) * double.Parse(qz_s[3, r]) * -10).ToString("F3");
+                                    cells[6, row] = (double.Parse(cells[1, row]) * double.Parse(cells[2, row]) * double.Parse(cells[3, row]) * -10).ToString("F3");
                                 }
                                 // Horizontal moments use the negated height above the base end
                                 // point or midpoint, so a positive thrust above the base gives a
                                 // negative overturning moment.
-                                qz_s[7, r] = (-(mmm.Position.Y - JJM[8]) * double.Parse(qz_s[6, r])).ToString("F3");
-                                qz_s[8, r] = (-(mmm.Position.Y - JJM[4]) * double.Parse(qz_s[6, r])).ToString("F3");
-                                var jsjl1 = double.Parse(qz_s[7, r]);
-                                if (jsjl1 > 0)
+                                cells[7, row] = (-(text.Position.Y - JJM[8]) * double.Parse(cells[6, row])).ToString("F3");
+                                cells[8, row] = (-(text.Position.Y - JJM[4]) * double.Parse(cells[6, row])).ToString("F3");
+                                var moment = double.Parse(cells[7, row]);
+                                if (moment > 0)
                                 {
-                                    JJM[13] = JJM[13] + double.Parse(qz_s[7, r]);
+                                    JJM[13] = JJM[13] + double.Parse(cells[7, row]);
                                 }
                                 else
                                 {
-                                    JJM[14] = JJM[14] + double.Parse(qz_s[7, r]);
+                                    JJM[14] = JJM[14] + double.Parse(cells[7, row]);
                                 }
-                                qh[6] = qh[6] + double.Parse(qz_s[6, r]);
-                                qh[7] = qh[7] + double.Parse(qz_s[7, r]);
-                                qh[8] = qh[8] + double.Parse(qz_s[8, r]);
-                                r = r + 1;
+                                sums[6] = sums[6] + double.Parse(cells[6, row]);
+                                sums[7] = sums[7] + double.Parse(cells[7, row]);
+                                sums[8] = sums[8] + double.Parse(cells[8, row]);
+                                row = row + 1;
                             }
                             // Text on this layer carries its force and both moments already
                             // computed, in fields 1 to 3. It is added to the horizontal totals as
                             // is.
-                            if (mmm.Layer.ToString() == "DZHGXL")
+                            if (text.Layer.ToString() == "DZHGXL")
                             {
-                                var sz = mmm.TextString.Split(',');
-                                qz_s[0, r] = sz[0];
-                                qz_s[1, r] = "/";
-                                qz_s[2, r] = "/";
-                                qz_s[3, r] = "/";
-                                qz_s[4, r] = "/";
-                                qz_s[5, r] = "/";
-                                qz_s[6, r] = sz[1];
-                                qz_s[7, r] = sz[2];
-                                qz_s[8, r] = sz[3];
-                                var jsjl1 = double.Parse(qz_s[7, r]);
-                                if (jsjl1 > 0)
+                                var fields = text.TextString.Split(',');
+                                cells[0, row] = fields[0];
+                                cells[1, row] = "/";
+                                cells[2, row] = "/";
+                                cells[3, row] = "/";
+                                cells[4, row] = "/";
+                                cells[5, row] = "/";
+                                cells[6, row] = fields[1];
+                                cells[7, row] = fields[2];
+                                cells[8, row] = fields[3];
+                                var moment = double.Parse(cells[7, row]);
+                                if (moment > 0)
                                 {
-                                    JJM[13] = JJM[13] + double.Parse(qz_s[7, r]);
+                                    JJM[13] = JJM[13] + double.Parse(cells[7, row]);
                                 }
                                 else
                                 {
-                                    JJM[14] = JJM[14] + double.Parse(qz_s[7, r]);
+                                    JJM[14] = JJM[14] + double.Parse(cells[7, row]);
                                 }
-                                qh[6] = qh[6] + double.Parse(qz_s[6, r]);
-                                qh[7] = qh[7] + double.Parse(qz_s[7, r]);
-                                qh[8] = qh[8] + double.Parse(qz_s[8, r]);
-                                r = r + 1;
+                                sums[6] = sums[6] + double.Parse(cells[6, row]);
+                                sums[7] = sums[7] + double.Parse(cells[7, row]);
+                                sums[8] = sums[8] + double.Parse(cells[8, row]);
+                                row = row + 1;
                             }
                         }
 
                     }
-                    qz_s[0, r] = "Σ";
-                    qz_s[1, r] = "/";
-                    qz_s[2, r] = "/";
-                    qz_s[3, r] = "/";
-                    qz_s[4, r] = "/";
-                    qz_s[5, r] = "/";
-                    qz_s[6, r] = (qh[6]).ToString("F3");
-                    qz_s[7, r] = (qh[7]).ToString("F3");
-                    qz_s[8, r] = (qh[8]).ToString("F3");
-                    r = r + 1;
+                    cells[0, row] = "Σ";
+                    cells[1, row] = "/";
+                    cells[2, row] = "/";
+                    cells[3, row] = "/";
+                    cells[4, row] = "/";
+                    cells[5, row] = "/";
+                    cells[6, row] = sums[6].ToString("F3");
+                    cells[7, row] = sums[7].ToString("F3");
+                    cells[8, row] = sums[8].ToString("F3");
+                    row = row + 1;
 
-                    qz_s[0, r] = "建基面信息";
-                    qz_s[1, r] = "建基面面积/m2";
-                    qz_s[2, r] = (JJM[6] * JJM[0]).ToString("F3");
-                    qz_s[3, r] = "c/kPa";
-                    qz_s[4, r] = JJM[1].ToString("F3");
-                    qz_s[5, r] = "f";
-                    qz_s[6, r] = JJM[2].ToString("F3");
-                    qz_s[7, r] = "建基面倾角/°";
-                    qz_s[8, r] = JJM[5].ToString("F3");
-                    r = r + 1;
-                    qz_s[0, r] = "法向力/kN↓";
-                    qz_s[1, r] = "切向力/kN←";
-                    qz_s[2, r] = "弯矩/kN·m";
-                    qz_s[3, r] = "抗滑";
-                    qz_s[4, r] = "抗倾覆";
-                    qz_s[5, r] = "抗浮";
-                    qz_s[6, r] = "σ上/kPa";
-                    qz_s[7, r] = "σ下/kPa";
-                    qz_s[8, r] = "应力比";
-                    r = r + 1;
+                    cells[0, row] = "建基面信息";
+                    cells[1, row] = "建基面面积/m2";
+                    cells[2, row] = (JJM[6] * JJM[0]).ToString("F3");
+                    cells[3, row] = "c/kPa";
+                    cells[4, row] = JJM[1].ToString("F3");
+                    cells[5, row] = "f";
+                    cells[6, row] = JJM[2].ToString("F3");
+                    cells[7, row] = "建基面倾角/°";
+                    cells[8, row] = JJM[5].ToString("F3");
+                    row = row + 1;
+                    cells[0, row] = "法向力/kN↓";
+                    cells[1, row] = "切向力/kN←";
+                    cells[2, row] = "弯矩/kN·m";
+                    cells[3, row] = "抗滑";
+                    cells[4, row] = "抗倾覆";
+                    cells[5, row] = "抗浮";
+                    cells[6, row] = "σ上/kPa";
+                    cells[7, row] = "σ下/kPa";
+                    cells[8, row] = "应力比";
+                    row = row + 1;
                     // The closing heading row is written here, and its values are filled in by
-                    // wdyl_table at row index r.
+                    // DrawStabilityTable at row index row.
                     trans.Commit();
                 }
 
@@ -361,51 +361,48 @@ namespace DamStability.Loads
             // A cancelled selection draws no table.
             else
                 return;
-            wdyl_table(r, JJM, qz_s, qh);
+            DrawStabilityTable(row, JJM, cells, sums);
         }
 
 
-        public void wdyl_table(int NN, double[] JJM, string[,] ss, double[] qh)
+        public void DrawStabilityTable(int rowCount, double[] JJM, string[,] cells, double[] sums)
         {
             Database db = HostApplicationServices.WorkingDatabase;
-            Editor ed = Autodesk.AutoCAD.ApplicationServices.Core.
-            Application.DocumentManager.MdiActiveDocument.Editor;
-            Document pdm = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             LayerTableRecord layer = common.GetLayer("0", db);
             common.SetCurrentLayer(layer, db);
-            var CCCC = common.ReadPoint2d();
-            var x0 = CCCC.X;
-            var y0 = CCCC.Y;
-            // N includes one more row than NN to hold the computed results. That row is written at
-            // index NN below.
-            var N = NN + 1;
-            double[,] tx_x = new double[N + 1, 4];
-            double[,] zx_x = new double[10, 4];
-            double[,,] ss1 = new double[N, 9, 2];
+            var origin = common.ReadPoint2d();
+            var x0 = origin.X;
+            var y0 = origin.Y;
+            // N includes one more row than rowCount to hold the computed results. That row is
+            // written at index rowCount below.
+            var N = rowCount + 1;
+            double[,] rowLines = new double[N + 1, 4];
+            double[,] columnLines = new double[10, 4];
+            double[,,] cellCenters = new double[N, 9, 2];
             // Each row is 3 units high and the table is 90 units wide. Ten vertical lines split it
             // into nine 10-unit columns.
             for (int i = 0; i < N + 1; i++)
             {
-                tx_x[i, 0] = x0;
-                tx_x[i, 1] = y0 + i * -3;
-                tx_x[i, 2] = x0 + 90;
-                tx_x[i, 3] = y0 + i * -3;
-                Point3d pt1 = new Point3d(tx_x[i, 0], tx_x[i, 1], 0);
-                Point3d pt2 = new Point3d(tx_x[i, 2], tx_x[i, 3], 0);
-                Line pl = new Line(pt1, pt2);
-                common.ToModelSpace(pl);
+                rowLines[i, 0] = x0;
+                rowLines[i, 1] = y0 + i * -3;
+                rowLines[i, 2] = x0 + 90;
+                rowLines[i, 3] = y0 + i * -3;
+                Point3d pt1 = new Point3d(rowLines[i, 0], rowLines[i, 1], 0);
+                Point3d pt2 = new Point3d(rowLines[i, 2], rowLines[i, 3], 0);
+                Line line = new Line(pt1, pt2);
+                common.ToModelSpace(line);
             }
 
             for (int i = 0; i < 10; i++)
             {
-                zx_x[i, 0] = x0 + i * 10;
-                zx_x[i, 1] = y0;
-                zx_x[i, 2] = x0 + i * 10;
-                zx_x[i, 3] = y0 - N * 3;
-                Point3d pt1 = new Point3d(zx_x[i, 0], zx_x[i, 1], 0);
-                Point3d pt2 = new Point3d(zx_x[i, 2], zx_x[i, 3], 0);
-                Line pl = new Line(pt1, pt2);
-                common.ToModelSpace(pl);
+                columnLines[i, 0] = x0 + i * 10;
+                columnLines[i, 1] = y0;
+                columnLines[i, 2] = x0 + i * 10;
+                columnLines[i, 3] = y0 - N * 3;
+                Point3d pt1 = new Point3d(columnLines[i, 0], columnLines[i, 1], 0);
+                Point3d pt2 = new Point3d(columnLines[i, 2], columnLines[i, 3], 0);
+                Line line = new Line(pt1, pt2);
+                common.ToModelSpace(line);
 
             }
             for (int i = 0; i < N; i++)
@@ -414,76 +411,75 @@ namespace DamStability.Loads
                 {
                     // Cell text sits at the centre of its cell, 5 across and 1.5 down from the
                     // cell's top left corner.
-                    ss1[i, j, 0] = x0 + 5 + 10 * j;
-                    ss1[i, j, 1] = y0 - 1.5 - i * 3;
+                    cellCenters[i, j, 0] = x0 + 5 + 10 * j;
+                    cellCenters[i, j, 1] = y0 - 1.5 - i * 3;
                 }
             }
-            for (int i = 0; i < NN; i++)
+            for (int i = 0; i < rowCount; i++)
             {
                 for (int j = 0; j < 9; j++)
                 {
-                    Point3d pt3 = new Point3d(ss1[i, j, 0], ss1[i, j, 1], 0);
-                    // ss is indexed column first, so j picks the column and i the row.
-                    string s1 = ss[j, i];
-                    common.ToModelSpace(common.DBText1(pt3, s1, 1.0));
+                    Point3d pt3 = new Point3d(cellCenters[i, j, 0], cellCenters[i, j, 1], 0);
+                    // cells is indexed column first, so j picks the column and i the row.
+                    string text = cells[j, i];
+                    common.ToModelSpace(common.DBTextMid(pt3, text, 1.0));
                 }
             }
-            var fy = qh[3];
-            var qz = qh[0];
-            var qs = qh[6];
-            var gx = qh[1] + qh[4] + qh[7];
-            var gw = qh[2] + qh[5] + qh[8];
-            var mj = JJM[0];
-            var cd = JJM[6];
-            var mj_cd = JJM[6] * JJM[0];
+            var uplift = sums[3];
+            var vertical = sums[0];
+            var horizontal = sums[6];
+            var moment = sums[2] + sums[5] + sums[8];
+            var width = JJM[0];
+            var length = JJM[6];
+            var area = JJM[6] * JJM[0];
             var c = JJM[1];
             var f1 = JJM[2];
-            var sita = System.Math.Cos(JJM[5] / 180 * System.Math.PI);
-            var anati = System.Math.Sin(JJM[5] / 180 * System.Math.PI);
+            var cosA = Math.Cos(JJM[5] / 180 * Math.PI);
+            var sinA = Math.Sin(JJM[5] / 180 * Math.PI);
             // Sliding factor: the normal force N (vertical minus horizontal share plus uplift)
             // times f, plus c times the base area, all divided by the tangential force. A zero
             // tangential force gives infinity.
-            var Krh = ((qz * sita - qs * anati + fy) * f1 + c * mj_cd) / (qs * sita + qz * anati);
+            var Ksliding = ((vertical * cosA - horizontal * sinA + uplift) * f1 + c * area) / (horizontal * cosA + vertical * sinA);
             // Base stress is N/A ∓ M·(L/2)/I, with I = b·L³/12. For example, with b = 1, L = 10, N
             // = 1000 and M = 500, the values are 100 ∓ 30, giving 70 and 130 kPa.
-            var yl1 = (qz * sita - qs * anati + fy) / mj_cd - gw * cd / 2 / (mj * cd * cd * cd / 12);
-            var yl2 = (qz * sita - qs * anati + fy) / mj_cd + gw * cd / 2 / (mj * cd * cd * cd / 12);
+            var stressUp = (vertical * cosA - horizontal * sinA + uplift) / area - moment * length / 2 / (width * length * length * length / 12);
+            var stressDown = (vertical * cosA - horizontal * sinA + uplift) / area + moment * length / 2 / (width * length * length * length / 12);
             // Stress ratio is the larger over the smaller, so a zero or negative minimum gives
             // infinity or a negative ratio.
-            var Krh1 = (System.Math.Max(yl1, yl2) / System.Math.Min(yl1, yl2));
-            double Kqg = 0;
+            var stressRatio = Math.Max(stressUp, stressDown) / Math.Min(stressUp, stressDown);
+            double Koverturning = 0;
             // When there is no negative moment, the factor is reported as 0 instead of dividing by
             // zero.
-            if (System.Math.Abs(JJM[14]) < 0.0001)
+            if (Math.Abs(JJM[14]) < 0.0001)
             {
-                Kqg = 0;
+                Koverturning = 0;
             }
             else
             {
-                Kqg = System.Math.Abs(JJM[13] / JJM[14]);
+                Koverturning = Math.Abs(JJM[13] / JJM[14]);
             }
-            double Kfu = 0;
+            double Kuplift = 0;
             // Same guard for uplift: with no negative vertical force, the factor is reported as 0.
-            if (System.Math.Abs(JJM[12]) < 0.0001)
+            if (Math.Abs(JJM[12]) < 0.0001)
             {
-                Kfu = 0;
+                Kuplift = 0;
             }
             else
             {
-                Kfu = System.Math.Abs(JJM[11] / JJM[12]);
+                Kuplift = Math.Abs(JJM[11] / JJM[12]);
             }
 
-            var fx = qz * sita - qs * anati + fy;
-            var fz = qs * sita + qz * anati;
-            common.ToModelSpace(common.DBText1(new Point3d(ss1[NN, 0, 0], ss1[NN, 0, 1], 0), fx.ToString("F3"), 1.0));
-            common.ToModelSpace(common.DBText1(new Point3d(ss1[NN, 1, 0], ss1[NN, 1, 1], 0), fz.ToString("F3"), 1.0));
-            common.ToModelSpace(common.DBText1(new Point3d(ss1[NN, 2, 0], ss1[NN, 2, 1], 0), gw.ToString("F3"), 1.0));
-            common.ToModelSpace(common.DBText1(new Point3d(ss1[NN, 3, 0], ss1[NN, 3, 1], 0), Krh.ToString("F3"), 1.0));
-            common.ToModelSpace(common.DBText1(new Point3d(ss1[NN, 4, 0], ss1[NN, 4, 1], 0), Kqg.ToString("F3"), 1.0));
-            common.ToModelSpace(common.DBText1(new Point3d(ss1[NN, 5, 0], ss1[NN, 5, 1], 0), Kfu.ToString("F3"), 1.0));
-            common.ToModelSpace(common.DBText1(new Point3d(ss1[NN, 6, 0], ss1[NN, 6, 1], 0), yl1.ToString("F3"), 1.0));
-            common.ToModelSpace(common.DBText1(new Point3d(ss1[NN, 7, 0], ss1[NN, 7, 1], 0), yl2.ToString("F3"), 1.0));
-            common.ToModelSpace(common.DBText1(new Point3d(ss1[NN, 8, 0], ss1[NN, 8, 1], 0), Krh1.ToString("F3"), 1.0));
+            var normal = vertical * cosA - horizontal * sinA + uplift;
+            var tangential = horizontal * cosA + vertical * sinA;
+            common.ToModelSpace(common.DBTextMid(new Point3d(cellCenters[rowCount, 0, 0], cellCenters[rowCount, 0, 1], 0), normal.ToString("F3"), 1.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(cellCenters[rowCount, 1, 0], cellCenters[rowCount, 1, 1], 0), tangential.ToString("F3"), 1.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(cellCenters[rowCount, 2, 0], cellCenters[rowCount, 2, 1], 0), moment.ToString("F3"), 1.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(cellCenters[rowCount, 3, 0], cellCenters[rowCount, 3, 1], 0), Ksliding.ToString("F3"), 1.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(cellCenters[rowCount, 4, 0], cellCenters[rowCount, 4, 1], 0), Koverturning.ToString("F3"), 1.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(cellCenters[rowCount, 5, 0], cellCenters[rowCount, 5, 1], 0), Kuplift.ToString("F3"), 1.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(cellCenters[rowCount, 6, 0], cellCenters[rowCount, 6, 1], 0), stressUp.ToString("F3"), 1.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(cellCenters[rowCount, 7, 0], cellCenters[rowCount, 7, 1], 0), stressDown.ToString("F3"), 1.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(cellCenters[rowCount, 8, 0], cellCenters[rowCount, 8, 1], 0), stressRatio.ToString("F3"), 1.0));
 
 
 
@@ -493,11 +489,10 @@ namespace DamStability.Loads
         public void DrawBaseSegment()
         {
             Database db = HostApplicationServices.WorkingDatabase;
-            Document pdm = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             // Base lines must sit on layer JJM, because the WW command only reads polylines on
             // that layer.
-            var ope_layer = common.AddIn("JJM", 6, db);
-            common.SetCurrentLayerById(ope_layer, db);
+            var layerId = common.AddLayer("JJM", 6, db);
+            common.SetCurrentLayerById(layerId, db);
             var P1 = common.ReadPoint2d();
             var P2 = common.ReadPoint2d();
             using (Transaction trans = db.TransactionManager.StartTransaction())
@@ -524,14 +519,14 @@ namespace DamStability.Loads
             Database db = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
             LayerTableRecord layer = common.GetLayer("0", db);
             common.SetCurrentLayer(layer, db);
-            string[,] biaoqian = new string[1, 4];
+            string[,] legend = new string[1, 4];
             // Each legend row uses the same comma order as the load texts: remark, layer, length,
             // density.
-            biaoqian[0, 0] = "备注,图层,坝段长度/m,密度/t/m3";
-            biaoqian[0, 1] = "竖向荷载,VL,21.0,2.5";
-            biaoqian[0, 2] = "水平荷载,HL,21.0,2.2";
-            biaoqian[0, 3] = "扬压力,U,21.0,1.0";
-            common.table_bq(1, 4, biaoqian);
+            legend[0, 0] = "备注,图层,坝段长度/m,密度/t/m3";
+            legend[0, 1] = "竖向荷载,VL,21.0,2.5";
+            legend[0, 2] = "水平荷载,HL,21.0,2.2";
+            legend[0, 3] = "扬压力,U,21.0,1.0";
+            common.table_bq(1, 4, legend);
         }
     }
 }

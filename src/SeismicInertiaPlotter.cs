@@ -15,7 +15,7 @@ namespace DamStability.Loads
             Document acDoc = AcApp.DocumentManager.MdiActiveDocument;
             Database acCurDb = acDoc.Database;
             //select a point that is inside a closed boundary
-            common.SetCurrentLayerById(common.AddIn("JJM", 2, acCurDb), acCurDb);
+            common.SetCurrentLayerById(common.AddLayer("JJM", 2, acCurDb), acCurDb);
             Editor docEditor = acDoc.Editor;
             PromptPointResult getPointResult = docEditor.GetPoint("\nSelect internal point: ");
             if (getPointResult.Status != PromptStatus.OK)
@@ -63,7 +63,7 @@ namespace DamStability.Loads
                 Document acDoc = AcApp.DocumentManager.MdiActiveDocument;
                 Database acCurDb = acDoc.Database;
                 // Strip area labels go on layer DZHGXL, which DZ reads back as strip data.
-                common.SetCurrentLayerById(common.AddIn("DZHGXL", 6, acCurDb), acCurDb);
+                common.SetCurrentLayerById(common.AddLayer("DZHGXL", 6, acCurDb), acCurDb);
                 Polyline GetLine = GetPolyLine();
                 int count = 15;     //表示总的分条数
                 // An open polyline makes no strips. A cancelled pick returns null, which throws
@@ -430,16 +430,16 @@ namespace DamStability.Loads
             }                                                  //输入X坐标在原点曲线上按照每隔1M标数值
             Point3d qs = new Point3d(maxxx / 2.0 + X0, -1 + Y0, 0);
             string aa = "动态分布系数αi";
-            common.ToModelSpace(common.DBText1(qs, aa, 0.3));
+            common.ToModelSpace(common.DBTextMid(qs, aa, 0.3));
             qs = new Point3d(-1 + X0, maxyy / 2.0 + Y0, 0);
             aa = "h";
-            common.ToModelSpace(common.DBText1(qs, aa, 0.3));
+            common.ToModelSpace(common.DBTextMid(qs, aa, 0.3));
         }
         public void DrawInertiaForceLabels(double F, double WJ)
         {
             string aa;
             Database acCurDb = HostApplicationServices.WorkingDatabase;
-            common.SetCurrentLayerById(common.AddIn("DZHGXL", 6, acCurDb), acCurDb);
+            common.SetCurrentLayerById(common.AddLayer("DZHGXL", 6, acCurDb), acCurDb);
             //原点的拾取 
             Point2d BASE2D = common.ReadPoint2d();                       //拾取原点
             double X0 = BASE2D.X;                             //坐标原点

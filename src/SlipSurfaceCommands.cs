@@ -517,7 +517,7 @@ namespace DamStability.Loads
 
             // The layer is made current before drawing, and "0" is made current again afterwards.
             // Without this, later drawing would stay on "HDM".
-            ObjectId cbhm = common.AddIn("HDM", 6, JK);
+            ObjectId cbhm = common.AddLayer("HDM", 6, JK);
             common.SetCurrentLayerById(cbhm, JK);
 
             Autodesk.AutoCAD.Geometry.Point2d p1 = common.ReadPoint2d();
@@ -552,7 +552,7 @@ namespace DamStability.Loads
             Database JK = HostApplicationServices.WorkingDatabase;
             Document HDM = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             //图层标识创建
-            ObjectId cbhm = common.AddIn("SYSW", 6, JK);//这批东西用于显示水位的颜色生成
+            ObjectId cbhm = common.AddLayer("SYSW", 6, JK);//这批东西用于显示水位的颜色生成
             common.SetCurrentLayerById(cbhm, JK);
 
             //获取两点
@@ -602,7 +602,7 @@ namespace DamStability.Loads
             Database JK = HostApplicationServices.WorkingDatabase;
             Document HDM = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             //图层标识创建
-            ObjectId cbhm = common.AddIn("XYSW", 6, JK);//这批东西用于显示水位的颜色生成
+            ObjectId cbhm = common.AddLayer("XYSW", 6, JK);//这批东西用于显示水位的颜色生成
             common.SetCurrentLayerById(cbhm, JK);
 
             //获取两点

@@ -113,8 +113,8 @@ namespace DamStability.Loads
                 ToModelSpace(Line(new Point3d(x, y + 6, 0), new Point3d(x + 10, y + 6, 0)));
                 ToModelSpace(Line(new Point3d(x + 10, y + 6, 0), new Point3d(x + 10, y, 0)));
                 ToModelSpace(Line(new Point3d(x + 10, y, 0), new Point3d(x, y, 0)));
-                ToModelSpace(DBText1(new Point3d(x + 5, y - 0.4, 0), "Fs", 0.3));
-                ToModelSpace(DBText_maxdis(new Point3d(x - 0.4, y + 3, 0), "Max_dis(m)", 0.3));
+                ToModelSpace(DBTextMid(new Point3d(x + 5, y - 0.4, 0), "Fs", 0.3));
+                ToModelSpace(DBTextVertical(new Point3d(x - 0.4, y + 3, 0), "Max_dis(m)", 0.3));
                 // Input file: the first line is the row count, then one comma-separated row of at
                 // least three numbers per line. The reader is closed when the command ends.
                 using StreamReader streamRd = File.OpenText("C:\\CYDAREL\\Fs.txt");
@@ -346,7 +346,7 @@ namespace DamStability.Loads
                         string[] me_a1 = ye_mess[j_me].Split('-');
                         textFromFile.WriteLine(me_a1[1] + " , " + me_a1[2] + " , 0.0 , " + me_a1[3] + " , " + me_a1[4] + " , " + me_a1[5]);
                     }
-                    ObjectId txt_map = AddIn("node_label", 3, db);
+                    ObjectId txt_map = AddLayer("node_label", 3, db);
                     SetCurrentLayerById(txt_map, db);
                     for (int ix = 0; ix < siin * 8; ix++)
                     {
@@ -354,7 +354,7 @@ namespace DamStability.Loads
                         {
                             textFromFile.WriteLine(SSR_X5[0, ix] + " , " + SSR_X5[1, ix] + " , " + SSR_X5[2, ix]);
 
-                            ToModelSpace(DBText1(new Point3d(SSR_X5[1, ix], SSR_X5[2, ix], 0), SSR_X5[0, ix].ToString(), 0.1));
+                            ToModelSpace(DBTextMid(new Point3d(SSR_X5[1, ix], SSR_X5[2, ix], 0), SSR_X5[0, ix].ToString(), 0.1));
                         }
                     }
                     LayerTableRecord l2 = GetLayer("0", db);
@@ -415,15 +415,15 @@ namespace DamStability.Loads
             double y = p2.Y;
             // The header is written before the layer switch, so it is not on the Materials layer
             // and is not counted as a material by the "inp" export.
-            ToModelSpace(DBText1(new Point3d(x, y, 0), "n-φ-c(kPa)-gama-E(kPa)-μ", 3));
-            ObjectId txt_map = AddIn("Materials", 6, db);
+            ToModelSpace(DBTextMid(new Point3d(x, y, 0), "n-φ-c(kPa)-gama-E(kPa)-μ", 3));
+            ObjectId txt_map = AddLayer("Materials", 6, db);
             SetCurrentLayerById(txt_map, db);
             // sc comes from free text, so a fractional count rounds up in this loop. Each material
             // row sits 5 units below the previous one and starts with the default parameter set
             // for the user to edit.
             for (int n = 0; n < sc; n++)
             {
-                ToModelSpace(DBText1(new Point3d(x, y - (n + 1) * 5, 0), (n + 1).ToString() + "-20.0-20.0-23.0-1.0e6-0.2", 3));
+                ToModelSpace(DBTextMid(new Point3d(x, y - (n + 1) * 5, 0), (n + 1).ToString() + "-20.0-20.0-23.0-1.0e6-0.2", 3));
             }
             LayerTableRecord l2 = GetLayer("0", db);
             SetCurrentLayer(l2, db); 
@@ -1091,7 +1091,7 @@ namespace DamStability.Loads
             Database db = HostApplicationServices.WorkingDatabase;
             Document doc = Application.DocumentManager.MdiActiveDocument;
 
-            ObjectId txt_map = AddIn("JSSTK", 3, db);
+            ObjectId txt_map = AddLayer("JSSTK", 3, db);
             SetCurrentLayerById(txt_map, db);
             Point2d p2 = ReadPoint2d();
 
@@ -1136,24 +1136,24 @@ namespace DamStability.Loads
             // Placeholder texts go on the TKBT1 and TKBT2 layers so the XGBT1 and XGBT2 commands
             // can find and replace them by layer.
             string jp0 = "XXXXXX工况";
-            ToModelSpace(DBText1(jp, jp0, 2));
+            ToModelSpace(DBTextMid(jp, jp0, 2));
             Point3d dd = new Point3d(p2.X + 36.25, p2.Y + 7.5, 0);
             //获取当前系统日期
             string strDate = System.DateTime.Now.ToString("yyyy-MM-dd");
-            ToModelSpace(DBText1(dd, strDate, 2));
+            ToModelSpace(DBTextMid(dd, strDate, 2));
 
-            ObjectId tkbt1 = AddIn("TKBT1", 3, db);
+            ObjectId tkbt1 = AddLayer("TKBT1", 3, db);
             SetCurrentLayerById(tkbt1, db);
             Point3d b3= new Point3d(p2.X + 36.25, p2.Y + 141, 0);
             string b3b3 ="XXXXXX工程";
-            ToModelSpace(DBText1(b3, b3b3 , 2));
-            ObjectId tkbt2 = AddIn("TKBT2", 3, db);
+            ToModelSpace(DBTextMid(b3, b3b3 , 2));
+            ObjectId tkbt2 = AddLayer("TKBT2", 3, db);
             SetCurrentLayerById(tkbt2, db);
             Point3d c3 = new Point3d(p2.X + 83.75, p2.Y + 141, 0);
             string c3c3 = "XXXXXX分析";
-            ToModelSpace(DBText1(c3, c3c3, 2));
+            ToModelSpace(DBTextMid(c3, c3c3, 2));
           
-            ObjectId Plotd = AddIn("PLDYWK", 6, db);
+            ObjectId Plotd = AddLayer("PLDYWK", 6, db);
             SetCurrentLayerById(Plotd, db);
             // The outer frame goes on the PLDYWK layer with vertex 0 at the base point and vertex
             // 2 at the opposite corner. That is the window SPLOT reads from it.
@@ -1180,7 +1180,7 @@ namespace DamStability.Loads
         {
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
-            DBText acText = textt_xgbt();
+            DBText acText = PickTitleText();
             Entity ent = null;
             PromptSelectionResult res;
             res = ed.GetSelection();
@@ -1220,7 +1220,7 @@ namespace DamStability.Loads
         {
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
-            DBText acText = textt_xgbt();
+            DBText acText = PickTitleText();
             Entity ent = null;
             PromptSelectionResult res;
             res = ed.GetSelection();
@@ -1252,7 +1252,7 @@ namespace DamStability.Loads
             }
 
         }
-        static public DBText textt_xgbt()
+        static public DBText PickTitleText()
         {
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
 
@@ -1287,7 +1287,7 @@ namespace DamStability.Loads
         public void ImportTextLabel()
         {
             Database db = HostApplicationServices.WorkingDatabase;
-            DBText acText = textt();
+            DBText acText = PickLoadText();
 
             if (acText != null) 
             {
@@ -1313,7 +1313,7 @@ namespace DamStability.Loads
                     if (tstr[1] == "VL") ys = 1;
                     if (tstr[1] == "U") ys = 2;
                     if (tstr[1] == "HL") ys = 3;
-                    ObjectId wod_map = AddIn(tstr[1], ys, db);
+                    ObjectId wod_map = AddLayer(tstr[1], ys, db);
                     SetCurrentLayerById(wod_map, db);
                     CreateRegionFromBoundary(tstr[0], tstr[2], tstr[3]);
                 }
@@ -1324,7 +1324,7 @@ namespace DamStability.Loads
             }
          
         }
-        public static ObjectId AddIn(string layerName, short colorIndex, Database db)
+        public static ObjectId AddLayer(string layerName, short colorIndex, Database db)
         {
             // Color index is reduced modulo 256 to stay within the short ACI range.
             colorIndex = (short)(colorIndex % 256);
@@ -1402,7 +1402,7 @@ namespace DamStability.Loads
         /// 选择一个单行文字
         /// </summary>
         /// <returns></returns>
-        static public DBText textt()
+        static public DBText PickLoadText()
         {
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
 
@@ -1567,7 +1567,7 @@ namespace DamStability.Loads
             acText.Height = height;
             return acText;
         }
-        public static DBText DBText1(Point3d position, string textString, double height)
+        public static DBText DBTextMid(Point3d position, string textString, double height)
         {
             DBText acText = new DBText();
             acText.Position = position;
@@ -1579,7 +1579,7 @@ namespace DamStability.Loads
             acText.AlignmentPoint = position;
             return acText;
         }
-        public static DBText DBText_maxdis(Point3d position, string textString, double height)
+        public static DBText DBTextVertical(Point3d position, string textString, double height)
         {
             DBText acText = new DBText();
             acText.Position = position;
@@ -1675,7 +1675,7 @@ namespace DamStability.Loads
                     point_33[i, j, 1] = y-1.5- i * 3;
                     Point3d bx = new Point3d(point_33[i, j, 0], point_33[i, j, 1], 0);
                     string s0 = ss[j, i];
-                    ToModelSpace(DBText1(bx, s0, 1));
+                    ToModelSpace(DBTextMid(bx, s0, 1));
                 }
             }
         }
@@ -1728,7 +1728,7 @@ namespace DamStability.Loads
                     point_33[i, j, 1] = y -1.5- i * 3;
                     Point3d bx = new Point3d(point_33[i, j, 0], point_33[i, j, 1], 0);
                     string s0 = ss[j, i];
-                    ToModelSpace(DBText1(bx, s0, 1));
+                    ToModelSpace(DBTextMid(bx, s0, 1));
                 }
             }
         }

@@ -27,14 +27,14 @@ namespace DamStability.Loads
             double insert = point.X;
             double high = point.Y;
             // The labels go on the "slide_control" layer, which ws filters on.
-            ObjectId tz = common.AddIn("slide_control", 6, dwg);
+            ObjectId tz = common.AddLayer("slide_control", 6, dwg);
             common.SetCurrentLayerById(tz, dwg);
 
             // The label texts must stay in key=value form with the keys that ws matches.
-            common.ToModelSpace(common.DBText1(new Point3d(insert, high, 0), "Duration=30", 3.0));
-            common.ToModelSpace(common.DBText1(new Point3d(insert, high - 5, 0), "Steps=20", 3.0));
-            common.ToModelSpace(common.DBText1(new Point3d(insert, high - 10, 0), "Time=20", 3.0));
-            common.ToModelSpace(common.DBText1(new Point3d(insert, high - 15, 0), "EL=30.00", 3.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(insert, high, 0), "Duration=30", 3.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(insert, high - 5, 0), "Steps=20", 3.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(insert, high - 10, 0), "Time=20", 3.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(insert, high - 15, 0), "EL=30.00", 3.0));
             // After placing the labels, the current layer is set back to "0" so later drawing does
             // not land on the control layer.
             LayerTableRecord layer1 = common.GetLayer("0", dwg);
