@@ -21,12 +21,11 @@ namespace DamStability.Loads
             if (getPointResult.Status != PromptStatus.OK)
                 return;
 
-            DBObjectCollection regionCol = null;
             // call this method on Editor
-            regionCol = docEditor.TraceBoundary(getPointResult.Value, true);
+            DBObjectCollection boundaries = docEditor.TraceBoundary(getPointResult.Value, true);
 
             // add boundaries to drawing object collection
-            if (regionCol.Count > 0)
+            if (boundaries.Count > 0)
             {
                 //To create new entities in AutoCAD,
                 //they have to be added to the BlockTableRecord.
@@ -34,15 +33,14 @@ namespace DamStability.Loads
                 {
                     BlockTable bt = (BlockTable)tran.GetObject(acDoc.Database.BlockTableId, OpenMode.ForRead);
                     BlockTableRecord ms = (BlockTableRecord)tran.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
-                    ObjectIdCollection regionId = new ObjectIdCollection();
-                    foreach (DBObject p in regionCol)
+                    foreach (DBObject obj in boundaries)
                     {
-                        Entity entity = p as Entity;
+                        Entity entity = obj as Entity;
                         if (entity != null)
                         {
                             // Traced boundaries are not in the database yet, so each one is
                             // appended to model space before the commit.
-                            regionId.Add(ms.AppendEntity(entity));
+                            ms.AppendEntity(entity);
                             //tell the AutoCAD Transaction Manager about the new database-resident entities.
                             tran.AddNewlyCreatedDBObject(entity, true);
                         }
@@ -55,7 +53,7 @@ namespace DamStability.Loads
             common.SetCurrentLayer(ltr, acCurDb);
         }
         [CommandMethod("FK")]
-        public void polyline_hengqie()
+        public void SliceIntoStrips()
         {
             //水平横切
             try
@@ -64,54 +62,54 @@ namespace DamStability.Loads
                 Database acCurDb = acDoc.Database;
                 // Strip area labels go on layer DZHGXL, which DZ reads back as strip data.
                 common.SetCurrentLayerById(common.AddLayer("DZHGXL", 6, acCurDb), acCurDb);
-                Polyline GetLine = GetPolyLine();
+                Polyline section = GetPolyLine();
                 int count = 15;     //表示总的分条数
                 // An open polyline makes no strips. A cancelled pick returns null, which throws
                 // here and ends in the catch alert.
-                if (GetLine.Closed == true)
+                if (section.Closed)
                 {
-                    Point3d getmax = GetLine.GetPoint3dAt(0);      //寻找多段线顶点的最高点坐标
-                    double maxy = getmax.Y;
-                    double miny = getmax.Y;
-                    double avex = 0.0;
-                    double[,] QQ = new double[8, count];
-                    for (int i = 0; i < GetLine.NumberOfVertices; i++)
+                    Point3d first = section.GetPoint3dAt(0);      //寻找多段线顶点的最高点坐标
+                    double maxy = first.Y;
+                    double miny = first.Y;
+                    double meanX = 0.0;
+                    double[,] corners = new double[8, count];
+                    for (int i = 0; i < section.NumberOfVertices; i++)
                     {
-                        Point3d getmax1 = GetLine.GetPoint3dAt(i);
-                        if (getmax1.Y > maxy)
-                            maxy = getmax1.Y;
-                        if (getmax1.Y < miny)
-                            miny = getmax1.Y;
-                        avex += getmax1.X;      //求出多段线顶点的横坐标的总平均值
+                        Point3d vertex = section.GetPoint3dAt(i);
+                        if (vertex.Y > maxy)
+                            maxy = vertex.Y;
+                        if (vertex.Y < miny)
+                            miny = vertex.Y;
+                        meanX += vertex.X;      //求出多段线顶点的横坐标的总平均值
                     }
-                    avex = avex / (GetLine.NumberOfVertices);
+                    meanX = meanX / (section.NumberOfVertices);
                     for (int i = 0; i < count; i++)
                     {
                         // Each strip is a rectangle reaching 10000 units either side of the mean
                         // vertex X, so it spans the section's whole width unless the section is
                         // wider than that.
-                        QQ[0, i] = avex - 10000;
+                        corners[0, i] = meanX - 10000;
                         // Strip i covers from miny + i·Δ up to miny + (i+1)·Δ with Δ = (maxy −
                         // miny)/15. Example: a 30-unit height gives 2-unit strips.
-                        QQ[1, i] = (maxy - miny) / count * (i + 0) + miny;
-                        QQ[2, i] = avex + 10000;
-                        QQ[3, i] = (maxy - miny) / count * (i + 0) + miny;
-                        QQ[4, i] = avex - 10000;
-                        QQ[5, i] = (maxy - miny) / count * (i + 1) + miny;
-                        QQ[6, i] = avex + 10000;
-                        QQ[7, i] = (maxy - miny) / count * (i + 1) + miny;
-                        Polyline plO = new Polyline();
-                        plO.AddVertexAt(0, new Point2d(QQ[0, i], QQ[1, i]), 0, 0, 0);
-                        plO.AddVertexAt(1, new Point2d(QQ[2, i], QQ[3, i]), 0, 0, 0);
+                        corners[1, i] = (maxy - miny) / count * i + miny;
+                        corners[2, i] = meanX + 10000;
+                        corners[3, i] = (maxy - miny) / count * i + miny;
+                        corners[4, i] = meanX - 10000;
+                        corners[5, i] = (maxy - miny) / count * (i + 1) + miny;
+                        corners[6, i] = meanX + 10000;
+                        corners[7, i] = (maxy - miny) / count * (i + 1) + miny;
+                        Polyline strip = new Polyline();
+                        strip.AddVertexAt(0, new Point2d(corners[0, i], corners[1, i]), 0, 0, 0);
+                        strip.AddVertexAt(1, new Point2d(corners[2, i], corners[3, i]), 0, 0, 0);
                         // Vertices go bottom-left, bottom-right, top-right, top-left so the
                         // outline does not cross itself.
-                        plO.AddVertexAt(2, new Point2d(QQ[6, i], QQ[7, i]), 0, 0, 0);
-                        plO.AddVertexAt(3, new Point2d(QQ[4, i], QQ[5, i]), 0, 0, 0);
-                        plO.Closed = true;
-                        Region r1 = polyline_region(plO);
+                        strip.AddVertexAt(2, new Point2d(corners[6, i], corners[7, i]), 0, 0, 0);
+                        strip.AddVertexAt(3, new Point2d(corners[4, i], corners[5, i]), 0, 0, 0);
+                        strip.Closed = true;
+                        Region r1 = polyline_region(strip);
                         // A new region is built from the section every time because
                         // BooleanOperation consumes r2 as it changes r1.
-                        Region r2 = polyline_region(GetLine);
+                        Region r2 = polyline_region(section);
                         r1.BooleanOperation(BooleanOperationType.Intersection, r2);
                         common.ToModelSpace(r1);
                         Point3d o = Point3d.Origin;
@@ -138,13 +136,8 @@ namespace DamStability.Loads
         {
             DBObjectCollection dbc = new DBObjectCollection();
             dbc.Add(pl);
-            Region r = new Region();
-            // r stays null unless common.Region fills it; a null result makes the Boolean step in
-            // FK throw.
-            r = null;
-            if (dbc != null)
-                r = common.Region(dbc);
-            return r;
+            // A null result, when no region can be made, makes the Boolean step in FK throw.
+            return common.Region(dbc);
         }
         public static Polyline GetPolyLine()
         {
@@ -169,7 +162,7 @@ namespace DamStability.Loads
             return polyline;
         }
         [CommandMethod("DZ")]
-        public void dizhengguanxingli()
+        public void ComputeInertiaForces()
         {
             Database acCurDb = AcApp.DocumentManager.MdiActiveDocument.Database;
             Editor acEd = AcApp.DocumentManager.MdiActiveDocument.Editor;
@@ -182,12 +175,12 @@ namespace DamStability.Loads
             double k = 0;           //地震加速度与重力加速度的比值
             int i;
             double N = 0;                  //大于零表示考虑水平地震作用；等于零表示不考虑水平地震作用
-            int TSDFX = 0;              //表示水平方向的数量
-            double[,] oo = new double[6, 50];
-            double[] ww = new double[6];
+            int stripCount = 0;              //表示水平方向的数量
+            double[,] strips = new double[6, 50];
+            double[] swap = new double[6];
 
-            double motgbhs = 0;     //横切图形的总面积
-            string[] a;
+            double totalArea = 0;     //横切图形的总面积
+            string[] fields;
             if (result.Status == PromptStatus.OK)
             {
                 using (Transaction tran = acCurDb.TransactionManager.StartTransaction())
@@ -203,9 +196,9 @@ namespace DamStability.Loads
                             if (entity.Layer.ToString() == "JJM")
                             {
                                 myText = (DBText)tran.GetObject(objectID, OpenMode.ForRead, true);
-                                a = myText.TextString.Split(',');
-                                k = double.Parse(a[0]);
-                                N = double.Parse(a[1]);
+                                fields = myText.TextString.Split(',');
+                                k = double.Parse(fields[0]);
+                                N = double.Parse(fields[1]);
                             }
                         }
                         // When several JJM polylines are selected, the last one read sets height
@@ -245,13 +238,13 @@ namespace DamStability.Loads
                                 // Each area label on layer DZHGXL becomes one strip; texts that are
                                 // not a number, such as DZ's own force labels, are skipped. More
                                 // than 50 labels overflow the 50-column array.
-                                oo[0, TSDFX] = double.Parse(myText.TextString);                                //area数值
+                                strips[0, stripCount] = double.Parse(myText.TextString);                                //area数值
                                 // Height is measured from the label position, which FK places at
                                 // the strip centroid, up from the lowest vertex found in the first
                                 // pass.
-                                oo[1, TSDFX] = myText.Position.Y - miny;          //离最低点的高度数值
-                                motgbhs += oo[0, TSDFX];      //m(被横切图形的总面积）
-                                TSDFX = TSDFX + 1;
+                                strips[1, stripCount] = myText.Position.Y - miny;          //离最低点的高度数值
+                                totalArea += strips[0, stripCount];      //m(被横切图形的总面积）
+                                stripCount = stripCount + 1;
                             }
                         }
                     }
@@ -263,196 +256,190 @@ namespace DamStability.Loads
                 return;
             // Bubble sort of whole columns by height (row 1), so the table and curve run bottom to
             // top. All six rows move together so each strip's data stays in one column.
-            for (int NN = 0; NN < TSDFX - 1; NN++)
+            for (int pass = 0; pass < stripCount - 1; pass++)
             {
-                for (int j = 0; j < TSDFX - 1 - NN; j++)
+                for (int j = 0; j < stripCount - 1 - pass; j++)
                 {
-                    if (oo[1, j] > oo[1, j + 1])
+                    if (strips[1, j] > strips[1, j + 1])
                     {
                         for (int m = 0; m < 6; m++)
                         {
-                            ww[m] = oo[m, j];
+                            swap[m] = strips[m, j];
                         }
                         for (int m = 0; m < 6; m++)
                         {
-                            oo[m, j] = oo[m, j + 1];
+                            strips[m, j] = strips[m, j + 1];
                         }
                         for (int m = 0; m < 6; m++)
                         {
-                            oo[m, j + 1] = ww[m];
+                            strips[m, j + 1] = swap[m];
                         }
                     }
                 }
             }
             //求惯性力
-            double SUM1 = 0;
-            for (int j = 0; j < TSDFX; j++)
+            double weightSum = 0;
+            for (int j = 0; j < stripCount; j++)
             {
                 // Weight of strip j: its share of total area times (h/H)^4. Example: area 2 of
                 // total 10 at h/H = 0.5 gives 0.2 × 0.0625 = 0.0125. A zero height, from no
                 // polyline on layer JJM, divides by zero here.
-                oo[2, j] = oo[0, j] / motgbhs * (oo[1, j] / height) * (oo[1, j] / height) * (oo[1, j] / height) * (oo[1, j] / height);
-                SUM1 += oo[2, j];
+                strips[2, j] = strips[0, j] / totalArea * (strips[1, j] / height) * (strips[1, j] / height) * (strips[1, j] / height) * (strips[1, j] / height);
+                weightSum += strips[2, j];
             }
             // Turns the weighted sum into the mean of 1 + 4(h/H)^4 over the section, divided by
             // 1.4. Example: a sum of 0.1 gives (0.4 + 1) / 1.4 = 1.0.
-            SUM1 = (SUM1 * 4 + 1) / 1.4;
-            double hebingxingli = 0;
-            for (int j = 0; j < TSDFX; j++)
+            weightSum = (weightSum * 4 + 1) / 1.4;
+            double totalForce = 0;
+            for (int j = 0; j < stripCount; j++)
             {
                 // Raw coefficient 1 + 4(h/H)^4 runs from 1 at the base to 5 at the crest height;
                 // strips sit at their label height, so the top strip stays below 5.
-                oo[3, j] = 1 + 4 * (oo[1, j] / height) * (oo[1, j] / height) * (oo[1, j] / height) * (oo[1, j] / height);
-                // Dividing by SUM1 makes the area-weighted mean of the coefficients equal 1.4.
-                oo[4, j] = oo[3, j] / SUM1;
+                strips[3, j] = 1 + 4 * (strips[1, j] / height) * (strips[1, j] / height) * (strips[1, j] / height) * (strips[1, j] / height);
+                // Dividing by weightSum makes the area-weighted mean of the coefficients equal 1.4.
+                strips[4, j] = strips[3, j] / weightSum;
                 // Inertia force uses k from the JJM text and the fixed factors 0.25 and 10 on the
                 // strip area; N set to zero makes every force zero, so horizontal seismic action
                 // is left out.
-                oo[5, j] = oo[4, j] * k * 0.25 * N * 10 * oo[0, j];
-                hebingxingli += oo[5, j];
+                strips[5, j] = strips[4, j] * k * 0.25 * N * 10 * strips[0, j];
+                totalForce += strips[5, j];
             }
-            double gegewanju = 0;
-            for (int j = 0; j < TSDFX; j++)
+            double baseMoment = 0;
+            for (int j = 0; j < stripCount; j++)
             {
                 // Base moment sums each strip force times its label height above the lowest
                 // vertex.
-                gegewanju += oo[5, j] * oo[1, j];
+                baseMoment += strips[5, j] * strips[1, j];
             }
-            acEd.WriteMessage("\n 根部弯矩为：" + gegewanju.ToString());
-            string[,] BB = new string[7, TSDFX + 2];
-            BB[0, 0] = "编号";
-            BB[1, 0] = "面积Ai/m2";
-            BB[2, 0] = "高度hi/m";
-            BB[3, 0] = "/";
-            BB[4, 0] = "/";
-            BB[5, 0] = "动态分布系数αi";
-            BB[6, 0] = "惯性力Fi/kN";
-            for (int j = 1; j < TSDFX + 1; j++)
+            acEd.WriteMessage("\n 根部弯矩为：" + baseMoment.ToString());
+            string[,] cells = new string[7, stripCount + 2];
+            cells[0, 0] = "编号";
+            cells[1, 0] = "面积Ai/m2";
+            cells[2, 0] = "高度hi/m";
+            cells[3, 0] = "/";
+            cells[4, 0] = "/";
+            cells[5, 0] = "动态分布系数αi";
+            cells[6, 0] = "惯性力Fi/kN";
+            for (int j = 1; j < stripCount + 1; j++)
             {
-                BB[0, j] = j.ToString();
+                cells[0, j] = j.ToString();
                 for (int m = 1; m < 7; m++)
                 {
-                    // Table rows follow the rows of oo: area, height, the two intermediate values
+                    // Table rows follow the rows of strips: area, height, the two intermediate values
                     // shown as "/" in the header, coefficient, force.
-                    BB[m, j] = oo[m - 1, j - 1].ToString("F3");
+                    cells[m, j] = strips[m - 1, j - 1].ToString("F3");
                 }
             }
-            BB[0, TSDFX + 1] = "Σ";
-            BB[1, TSDFX + 1] = motgbhs.ToString("F3");
-            BB[2, TSDFX + 1] = "/";
-            BB[3, TSDFX + 1] = "/";
-            BB[4, TSDFX + 1] = "/";
-            BB[5, TSDFX + 1] = "/";
-            BB[6, TSDFX + 1] = hebingxingli.ToString("F3");
-            common.table(7, TSDFX + 2, BB);
-            double[,] CUR1 = new double[2, TSDFX];
-            for(i=0;i< TSDFX; i++)
+            cells[0, stripCount + 1] = "Σ";
+            cells[1, stripCount + 1] = totalArea.ToString("F3");
+            cells[2, stripCount + 1] = "/";
+            cells[3, stripCount + 1] = "/";
+            cells[4, stripCount + 1] = "/";
+            cells[5, stripCount + 1] = "/";
+            cells[6, stripCount + 1] = totalForce.ToString("F3");
+            common.table(7, stripCount + 2, cells);
+            double[,] curve = new double[2, stripCount];
+            for(i=0;i< stripCount; i++)
             {
                 // The curve plots the coefficient on X against height on Y, one unit per drawing
                 // unit.
-                CUR1[0, i] = oo[4, i];
+                curve[0, i] = strips[4, i];
             }
-            for (i = 0; i < TSDFX; i++)
+            for (i = 0; i < stripCount; i++)
             {
-                CUR1[1, i] = oo[1, i];
+                curve[1, i] = strips[1, i];
             }
-            plot_curve(TSDFX, CUR1);
-            DrawInertiaForceLabels(hebingxingli, gegewanju);
+            plot_curve(stripCount, curve);
+            DrawInertiaForceLabels(totalForce, baseMoment);
         }
-        public void plot_curve(int NN, double[,] PLOT2D)
+        public void plot_curve(int count, double[,] points)
         {
             Database acCurDb;
-            Document acDoc;
-            Editor acEd;
-            Point2d BASE2D;						//定义原点
+            Point2d origin;						//定义原点
             double X0, Y0;						//定义原点坐标
             int I;
             acCurDb = HostApplicationServices.WorkingDatabase;
-            acEd = AcApp.DocumentManager.MdiActiveDocument.Editor;
-            acDoc = AcApp.DocumentManager.MdiActiveDocument;
             LayerTableRecord ltr = common.GetLayer("0", acCurDb);
             common.SetCurrentLayer(ltr, acCurDb);
             //原点的拾取 
-            BASE2D = common.ReadPoint2d();						//拾取原点
-            X0 = BASE2D.X;								//坐标原点
-            Y0 = BASE2D.Y;
-            Polyline LW = new Polyline();
-            for (I = 0; I < NN; I++)
+            origin = common.ReadPoint2d();						//拾取原点
+            X0 = origin.X;								//坐标原点
+            Y0 = origin.Y;
+            Polyline curve = new Polyline();
+            for (I = 0; I < count; I++)
             {
                 // The polyline needs at least one point here; with no strips it stays empty before
                 // it is added.
-                LW.AddVertexAt(I, new Point2d(PLOT2D[0, I] + X0, PLOT2D[1, I] + Y0), 0, 0, 0);
+                curve.AddVertexAt(I, new Point2d(points[0, I] + X0, points[1, I] + Y0), 0, 0, 0);
             }
 
-            LW.Closed = false;
-            common.ToModelSpace(LW);
+            curve.Closed = false;
+            common.ToModelSpace(curve);
 
             double maxx = 0;
             double maxy = 0;
-            for (I = 0; I < NN; I++)
+            for (I = 0; I < count; I++)
             {
-                if (PLOT2D[0, I] > maxx)
-                    maxx = PLOT2D[0, I];
-                if (PLOT2D[1, I] > maxy)
-                    maxy = PLOT2D[1, I];
+                if (points[0, I] > maxx)
+                    maxx = points[0, I];
+                if (points[1, I] > maxy)
+                    maxy = points[1, I];
             }
             // Grid size rounds each maximum down and adds one. Example: a maximum coefficient of
             // 2.3 gives a 3-unit-wide grid.
-            int maxxx = (int)maxx + 1;
-            int maxyy = (int)maxy + 1;
-            for (int i = 0; i < maxyy + 1; i++)
+            int gridWidth = (int)maxx + 1;
+            int gridHeight = (int)maxy + 1;
+            for (int i = 0; i < gridHeight + 1; i++)
             {
                 Point3d A0 = new Point3d(X0, Y0 + i, 0);
-                Point3d A1 = new Point3d(X0 + maxxx, Y0 + i, 0);
+                Point3d A1 = new Point3d(X0 + gridWidth, Y0 + i, 0);
                 var l = new Line(A0, A1);
                 l.ColorIndex = 8;
                 common.ToModelSpace(l);
             }
-            for (int i = 0; i < maxxx + 1; i++)
+            for (int i = 0; i < gridWidth + 1; i++)
             {
                 Point3d A0 = new Point3d(X0 + i, Y0, 0);
-                Point3d A1 = new Point3d(X0 + i, Y0 + maxyy, 0);
+                Point3d A1 = new Point3d(X0 + i, Y0 + gridHeight, 0);
                 var l = new Line(A0, A1);
                 l.ColorIndex = 8;
                 common.ToModelSpace(l);
             }
-            for (int i = 0; i < maxxx; i++)
+            for (int i = 0; i < gridWidth; i++)
             {
                 Point3d A0 = new Point3d(X0 + i, Y0 + 0, 0);
-                string a = i.ToString();
-                common.ToModelSpace(common.DBText(A0, a, 0.3));
+                common.ToModelSpace(common.DBText(A0, i.ToString(), 0.3));
             }
-            for (int i = 0; i < maxyy; i++)
+            for (int i = 0; i < gridHeight; i++)
             {
                 Point3d A0 = new Point3d(X0 + 0, Y0 + i, 0);
-                string a = i.ToString();
-                common.ToModelSpace(common.DBText(A0, a, 0.3));
+                common.ToModelSpace(common.DBText(A0, i.ToString(), 0.3));
             }                                                  //输入X坐标在原点曲线上按照每隔1M标数值
-            Point3d qs = new Point3d(maxxx / 2.0 + X0, -1 + Y0, 0);
-            string aa = "动态分布系数αi";
-            common.ToModelSpace(common.DBTextMid(qs, aa, 0.3));
-            qs = new Point3d(-1 + X0, maxyy / 2.0 + Y0, 0);
-            aa = "h";
-            common.ToModelSpace(common.DBTextMid(qs, aa, 0.3));
+            Point3d labelPoint = new Point3d(gridWidth / 2.0 + X0, -1 + Y0, 0);
+            string label = "动态分布系数αi";
+            common.ToModelSpace(common.DBTextMid(labelPoint, label, 0.3));
+            labelPoint = new Point3d(-1 + X0, gridHeight / 2.0 + Y0, 0);
+            label = "h";
+            common.ToModelSpace(common.DBTextMid(labelPoint, label, 0.3));
         }
-        public void DrawInertiaForceLabels(double F, double WJ)
+        public void DrawInertiaForceLabels(double force, double moment)
         {
-            string aa;
+            string label;
             Database acCurDb = HostApplicationServices.WorkingDatabase;
             common.SetCurrentLayerById(common.AddLayer("DZHGXL", 6, acCurDb), acCurDb);
             //原点的拾取 
-            Point2d BASE2D = common.ReadPoint2d();                       //拾取原点
-            double X0 = BASE2D.X;                             //坐标原点
-            double Y0 = BASE2D.Y;
-            Point3d A = new Point3d(X0, Y0, 0);
+            Point2d origin = common.ReadPoint2d();                       //拾取原点
+            double X0 = origin.X;                             //坐标原点
+            double Y0 = origin.Y;
+            Point3d position = new Point3d(X0, Y0, 0);
             // The two labels show the same force and moment with opposite signs for the two
             // directions; the moment value appears twice in each label.
-            aa = "地震惯性力(←)," + F.ToString("F3") + "," + (-WJ).ToString("F3")+"," + (-WJ).ToString("F3");
-            common.ToModelSpace(common.DBText(A, aa, 1));
+            label = "地震惯性力(←)," + force.ToString("F3") + "," + (-moment).ToString("F3")+"," + (-moment).ToString("F3");
+            common.ToModelSpace(common.DBText(position, label, 1));
             // The second label goes 3 units below the picked point.
-            A = new Point3d(X0, Y0-3, 0);
-            aa = "地震惯性力(→)," + (-F).ToString("F3") + "," + WJ.ToString("F3") + "," + WJ.ToString("F3");
-            common.ToModelSpace(common.DBText(A, aa, 1));
+            position = new Point3d(X0, Y0-3, 0);
+            label = "地震惯性力(→)," + (-force).ToString("F3") + "," + moment.ToString("F3") + "," + moment.ToString("F3");
+            common.ToModelSpace(common.DBText(position, label, 1));
             LayerTableRecord ltr = common.GetLayer("0", acCurDb);
             common.SetCurrentLayer(ltr, acCurDb);
         }
