@@ -19,26 +19,26 @@ namespace DamStability.Loads
 
         public void slide_control()
         {
-            Autodesk.AutoCAD.DatabaseServices.Database dwg = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase;
+            Database dwg = HostApplicationServices.WorkingDatabase;
                                   
             // The picked point sets the top label. The other labels follow 5 units lower each, all
             // with text height 3.
             Point2d point = common.ReadPoint2d();
-            double insert = point.X;
-            double high = point.Y;
+            double x = point.X;
+            double y = point.Y;
             // The labels go on the "slide_control" layer, which ws filters on.
-            ObjectId tz = common.AddLayer("slide_control", 6, dwg);
-            common.SetCurrentLayerById(tz, dwg);
+            ObjectId layerId = common.AddLayer("slide_control", 6, dwg);
+            common.SetCurrentLayerById(layerId, dwg);
 
             // The label texts must stay in key=value form with the keys that ws matches.
-            common.ToModelSpace(common.DBTextMid(new Point3d(insert, high, 0), "Duration=30", 3.0));
-            common.ToModelSpace(common.DBTextMid(new Point3d(insert, high - 5, 0), "Steps=20", 3.0));
-            common.ToModelSpace(common.DBTextMid(new Point3d(insert, high - 10, 0), "Time=20", 3.0));
-            common.ToModelSpace(common.DBTextMid(new Point3d(insert, high - 15, 0), "EL=30.00", 3.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(x, y, 0), "Duration=30", 3.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(x, y - 5, 0), "Steps=20", 3.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(x, y - 10, 0), "Time=20", 3.0));
+            common.ToModelSpace(common.DBTextMid(new Point3d(x, y - 15, 0), "EL=30.00", 3.0));
             // After placing the labels, the current layer is set back to "0" so later drawing does
             // not land on the control layer.
-            LayerTableRecord layer1 = common.GetLayer("0", dwg);
-            common.SetCurrentLayer(layer1, dwg);
+            LayerTableRecord layer = common.GetLayer("0", dwg);
+            common.SetCurrentLayer(layer, dwg);
         }
 
         [CommandMethod("ws")]
@@ -53,17 +53,17 @@ namespace DamStability.Loads
             Entity ent = null;
             // If the selection is cancelled or empty, all defaults are used and the file is still
             // written.
-            PromptSelectionResult Pstext = ed.GetSelection();
+            PromptSelectionResult psr = ed.GetSelection();
             DBText dbtext = new DBText();
 
             // Defaults used when no matching label is selected: Duration 30, Steps 20, Time 20, EL
             // 30 and a design water level of 40.
-            double durd = 30.0; int steps = 20; double time = 20.0; double EL = 30.0;double shengs=40.0;
-            if (Pstext.Status == PromptStatus.OK)
+            double duration = 30.0; int steps = 20; double time = 20.0; double EL = 30.0;double designLevel=40.0;
+            if (psr.Status == PromptStatus.OK)
             {
                 using (Transaction trans = db.TransactionManager.StartTransaction())
                 {
-                    SelectionSet sset = Pstext.Value;
+                    SelectionSet sset = psr.Value;
                     foreach (ObjectId id in sset.GetObjectIds())
                     {
                         ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
@@ -79,13 +79,13 @@ namespace DamStability.Loads
                                 // Splitting on '=' turns "Duration=30" into ["Duration", "30"];
                                 // only the first two parts are read, so a label must keep the
                                 // key=value form that ST writes.
-                                string[] xtz = dbtext.TextString.Split(',', '=');  // 将label按分隔符分开
+                                string[] fields = dbtext.TextString.Split(',', '=');  // 将label按分隔符分开
                                 // Each key is matched exactly and case-sensitively, so a renamed
                                 // key is silently ignored and its default from above is kept.
-                                if (xtz[0] == "Duration") durd = double.Parse(xtz[1]);
-                                if (xtz[0] == "Steps") steps = int.Parse(xtz[1]);
-                                if (xtz[0] == "Time") time = double.Parse(xtz[1]);
-                                if (xtz[0] == "EL") EL = double.Parse(xtz[1]);
+                                if (fields[0] == "Duration") duration = double.Parse(fields[1]);
+                                if (fields[0] == "Steps") steps = int.Parse(fields[1]);
+                                if (fields[0] == "Time") time = double.Parse(fields[1]);
+                                if (fields[0] == "EL") EL = double.Parse(fields[1]);
                             }
                             // A text on this layer must hold nothing but a number, since the whole
                             // string is parsed as the design water level.
@@ -94,7 +94,7 @@ namespace DamStability.Loads
                                 dbtext = trans.GetObject(id, OpenMode.ForRead, true) as DBText;
                                 // When several such texts are selected, the last one handled wins;
                                 // the same goes for repeated keys in the labels above.
-                                shengs = double.Parse(dbtext.TextString);
+                                designLevel = double.Parse(dbtext.TextString);
                             }
                         }
                     }
@@ -104,25 +104,24 @@ namespace DamStability.Loads
             }
 
             //生成时间序列数组，和步数(阶段数）
-            double steptime = durd / steps;
+            double steptime = duration / steps;
             // Array length is the step count, so Steps must not be negative.
             double[] stage = new double[steps];
             for (int i = 0; i < steps; i++)
             {
-                // Stage i ends at steptime*(i+1), so the last stage ends exactly at durd. With
+                // Stage i ends at steptime*(i+1), so the last stage ends exactly at duration. With
                 // Duration 30 and Steps 20, steptime is 1.5 and the stage times are 1.5, 3.0, …
                 // 30.0. With Steps 0 the array is empty and no stage lines are written.
                 stage[i] = steptime * (i + 1);
             }
-            int n = steps;
 
-            #region  定义土层层数为n1=20
-            int n1 = 20;           //土层层数
+            #region  定义土层层数为layerCount=20
+            int layerCount = 20;           //土层层数
             // The rows are c, phi, unit weight, saturated permeability, water content and mv, in
             // the order they are written under "material types". Every one of the 20 layers starts
             // with these defaults.
-            double[,] mat = new double[6, n1];
-            for (int i = 0; i < n1; i++)
+            double[,] mat = new double[6, layerCount];
+            for (int i = 0; i < layerCount; i++)
             {
                 mat[0, i] = 1;
                 mat[1, i] = 35;
@@ -136,25 +135,25 @@ namespace DamStability.Loads
 
             #region 读取材料属性文件
             // The first line holds "layer count,column count". Each following line gives one
-            // layer's values in row order, overwriting the defaults for the first n2 layers only;
-            // layers past n2 keep the defaults.
+            // layer's values in row order, overwriting the defaults for the first fileLayerCount
+            // layers only; layers past fileLayerCount keep the defaults.
             using StreamReader sr = File.OpenText(@"C:\CYDAREL\SLIDE_MAT_UTF8.txt");
-            string temp = sr.ReadLine();
-            string[] temp1 = temp.Split(',');
-            // n2 above 20 or m2 above 6 runs past the bounds of mat and throws. A short line in
-            // the file throws on stemp1[j].
-            int n2 = Int32.Parse(temp1[0]);           //n2土层层数
-            int m2 = Int32.Parse(temp1[1]);           //  c、f 列数
+            string header = sr.ReadLine();
+            string[] headerFields = header.Split(',');
+            // fileLayerCount above 20 or fileColumnCount above 6 runs past the bounds of mat and
+            // throws. A short line in the file throws on lineFields[j].
+            int fileLayerCount = Int32.Parse(headerFields[0]);           //土层层数
+            int fileColumnCount = Int32.Parse(headerFields[1]);           //  c、f 列数
 
-            for (int i = 0; i < n2; i++)
+            for (int i = 0; i < fileLayerCount; i++)
             {
-                string stemp = sr.ReadLine();
-                string[] stemp1 = stemp.Split(',');
-                for (int j = 0; j < m2; j++)
+                string line = sr.ReadLine();
+                string[] lineFields = line.Split(',');
+                for (int j = 0; j < fileColumnCount; j++)
                 {
                     // mat is indexed [property, layer], so the file's columns map to the rows of
                     // mat.
-                    mat[j, i] = Double.Parse(stemp1[j]);
+                    mat[j, i] = Double.Parse(lineFields[j]);
                 }
             }
 
@@ -163,21 +162,20 @@ namespace DamStability.Loads
             #endregion
 
             #region 水位边界条件
-            const int n6 = 3;//边界条件点数
+            const int boundaryPoints = 3;//边界条件点数
             // There are three boundary points: the design water level at time 0, the EL level at
             // the label Time, and EL held until the end of the duration.
-            double[,] ljbc = new double[n6, 2] { { 0.0, shengs }, { time, EL }, { durd, EL } };
+            double[,] boundary = new double[boundaryPoints, 2] { { 0.0, designLevel }, { time, EL }, { duration, EL } };
             #endregion
 
 
-            string retostring = "11+111";
             // The output path is fixed, and FileMode.Create overwrites any earlier file of the
             // same name.
-            string aimstring = @"C:\CYDAREL\transient" + retostring + ".sli";
+            string path = @"C:\CYDAREL\transient11+111.sli";
 
-            FileStream fileS1 = new FileStream(aimstring, FileMode.Create);
+            FileStream stream = new FileStream(path, FileMode.Create);
 
-            StreamWriter txtWriter = new System.IO.StreamWriter(fileS1);
+            StreamWriter txtWriter = new StreamWriter(stream);
 
             #region 输出模型描述
             txtWriter.WriteLine("");
@@ -227,8 +225,8 @@ namespace DamStability.Loads
             txtWriter.WriteLine("  search: 0");
             txtWriter.WriteLine("  circularsearch: 2");
             txtWriter.WriteLine("  datamode: 1");
-            // This count and the per-material loops below all rely on n1 being 20, as do the 20
-            // material and support colour lines.
+            // This count and the per-material loops below all rely on layerCount being 20, as do the
+            // 20 material and support colour lines.
             txtWriter.WriteLine("  nummaterials: 20");
             txtWriter.WriteLine("  numanchors: 20");
             txtWriter.WriteLine("  discretized: 0");
@@ -249,16 +247,16 @@ namespace DamStability.Loads
             txtWriter.WriteLine("  permeability_units_imperial: feet/second");
             txtWriter.WriteLine("  permeability_units_metric: meters/second");
             txtWriter.WriteLine("  use_date_for_stages: 0");
-            // Each of the four stage blocks writes exactly n entries numbered from 1, so their
+            // Each of the four stage blocks writes exactly steps entries numbered from 1, so their
             // indices stay aligned.
-            txtWriter.WriteLine("  stage_names: " + n.ToString());
-            for (int i = 0; i < n; i++)
+            txtWriter.WriteLine("  stage_names: " + steps.ToString());
+            for (int i = 0; i < steps; i++)
                 txtWriter.WriteLine("   Stage_number" + (i + 1).ToString() + ": Stage " + (i + 1).ToString());
-            for (int i = 0; i < n; i++)
+            for (int i = 0; i < steps; i++)
                 txtWriter.WriteLine("   Stage_calculate" + (i + 1).ToString() + ": yes");
-            for (int i = 0; i < n; i++)
+            for (int i = 0; i < steps; i++)
                 txtWriter.WriteLine("   Stage_time" + (i + 1).ToString() + ": " + stage[i].ToString());
-            for (int i = 0; i < n; i++)
+            for (int i = 0; i < steps; i++)
                 txtWriter.WriteLine("   Stage_date" + (i + 1).ToString() + ": " + System.DateTime.Now.ToString("yyyy_MM_dd"));
 
 
@@ -272,7 +270,7 @@ namespace DamStability.Loads
             txtWriter.WriteLine("");
 
             txtWriter.WriteLine("material types:");
-            for (int i = 0; i < n1; i++)
+            for (int i = 0; i < layerCount; i++)
                 txtWriter.WriteLine("  soil" + (i + 1).ToString() + " = type: 0 water: 1 wtable: 0 " + "c: " + mat[0, i].ToString()
                     + " phi: " + mat[1, i].ToString() + " uw: " + mat[2, i].ToString() + " hutype: 0 gw_mode: 0 gw_user_index: -1 gw_k_ratio: 1 gw_k_angle: 0 gw_ks: " 
                     + mat[3, i].ToString() + " SK: " + mat[3, i].ToString() + " STYPE: General gw_wc: " + mat[4, i].ToString() + " gw_wcr: 0 gw_usemv: 1 gw_mv: " + mat[5, i].ToString() +" gw_use_wc_for_phib: 0 gw_phi_b: 0 gw_aev: 0 withru: 0");
@@ -314,16 +312,16 @@ namespace DamStability.Loads
             //加边界条件
 
             txtWriter.WriteLine("user defined bc:");
-            // The num field must equal the number of val lines written below, so it comes from n6
-            // rather than a literal.
-            txtWriter.WriteLine("1  id: 1  bctype: 7  elev_check: 1  num: " + n6.ToString() + "  name: User Defined 1 ");
-            for (int i = 0; i < n6; i++)
-                txtWriter.WriteLine("    val: " + ljbc[i, 1].ToString() + " time: " + ljbc[i, 0].ToString());
+            // The num field must equal the number of val lines written below, so it comes from
+            // boundaryPoints rather than a literal.
+            txtWriter.WriteLine("1  id: 1  bctype: 7  elev_check: 1  num: " + boundaryPoints.ToString() + "  name: User Defined 1 ");
+            for (int i = 0; i < boundaryPoints; i++)
+                txtWriter.WriteLine("    val: " + boundary[i, 1].ToString() + " time: " + boundary[i, 0].ToString());
 
             txtWriter.WriteLine("");
 
             txtWriter.WriteLine("anchor types:");
-            for (int i = 0; i < n1; i++)
+            for (int i = 0; i < layerCount; i++)
                 txtWriter.WriteLine("  anchor" + (i + 1).ToString() + " = type: 1 fa: 0 sp: 1 cap: 100");
 
             txtWriter.WriteLine("");
@@ -351,8 +349,8 @@ namespace DamStability.Loads
 
             txtWriter.WriteLine("");
             txtWriter.WriteLine("transient water tables:");
-            // Entries are numbered from 0 and there are n-1 of them, one fewer than the stages.
-            for (int i = 0; i < n - 1; i++)
+            // Entries are numbered from 0 and there are steps-1 of them, one fewer than the stages.
+            for (int i = 0; i < steps - 1; i++)
                 txtWriter.WriteLine("  stage: " + i.ToString() + " valid: 0");
 
             txtWriter.WriteLine("");
@@ -519,8 +517,8 @@ namespace DamStability.Loads
             txtWriter.WriteLine("");
 
             txtWriter.WriteLine("materials mc correlation:");
-            // One line per material, again bound to n1.
-            for (int i = 0; i < n1; i++)
+            // One line per material, again bound to layerCount.
+            for (int i = 0; i < layerCount; i++)
                 txtWriter.WriteLine("  " + (i + 1).ToString() + ",  0,  -0.5");
 
             txtWriter.WriteLine("");
@@ -560,7 +558,7 @@ namespace DamStability.Loads
             txtWriter.WriteLine("");
             txtWriter.WriteLine("material gen. hoek-brown:");
             // One Hoek-Brown line per material, with the same fixed values for every layer.
-            for (int i = 0; i < n1; i++)
+            for (int i = 0; i < layerCount; i++)
                 txtWriter.WriteLine("  num: " + (i + 1).ToString() + "  gsi: 50  mi: 10  disturbance: 0  use_as_random: 0");
 
             txtWriter.WriteLine("");
@@ -616,7 +614,7 @@ namespace DamStability.Loads
             // Closing the writer flushes the buffered text; closing the stream afterwards finishes
             // the file.
             txtWriter.Close();
-            fileS1.Close();
+            stream.Close();
 
         }
     }
