@@ -325,8 +325,8 @@ namespace DamStability.Loads
                 cells[0, j] = j.ToString();
                 for (int m = 1; m < 7; m++)
                 {
-                    // Table rows follow the rows of strips: area, height, the two intermediate values
-                    // shown as "/" in the header, coefficient, force.
+                    // Table rows follow the rows of strips: area, height, the two intermediate
+                    // values shown as "/" in the header, coefficient, force.
                     cells[m, j] = strips[m - 1, j - 1].ToString("F3");
                 }
             }

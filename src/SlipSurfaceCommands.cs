@@ -461,8 +461,8 @@ namespace DamStability.Loads
             double qb = mA * sB - eA * pB + cB * uA - tA * nB;
             double qc = mA * pB - cB * tA;
 
-            // Q is the larger root of qa·Q² + qb·Q + qc = 0, written as −B/2A + √(B²/4A² − C/A).
-            // It is the force on the shared plane that makes the factor of plane A, (mA −
+            // Q is the larger root of qa·Q² + qb·Q + qc = 0, written as −qb/2qa + √(qb²/4qa² −
+            // qc/qa). It is the force on the shared plane that makes the factor of plane A, (mA −
             // eA·Q)/(tA − uA·Q), equal to K1 on plane B. If qa is zero or the term under the root
             // is negative, Q and K1 come out as NaN or infinity instead of throwing.
             double Q = Math.Sqrt(qb * qb / 4 / qa / qa - qc / qa) - qb / 2 / qa;
@@ -927,8 +927,8 @@ namespace DamStability.Loads
                                 string str = dbtext.TextString;
                                 char[] charset = { ',' };
                                 string[] fields = str.Split(charset);
-                                // The JJM text is "thickness,c,f", read into JJM[0], JJM[1] and JJM[2].
-                                // At least three numeric fields are needed.
+                                // The JJM text is "thickness,c,f", read into JJM[0], JJM[1] and
+                                // JJM[2]. At least three numeric fields are needed.
                                 JJM[0] = Double.Parse(fields[0]);
                                 JJM[1] = Double.Parse(fields[1]);
                                 JJM[2] = Double.Parse(fields[2]);

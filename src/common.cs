@@ -17,7 +17,7 @@ namespace DamStability.Loads
         /// Starts at 1 because color index 0 means ByBlock. The value persists for the session and
         /// is shared by the "wsw" and "PTB" commands.
         /// </summary>
-        private static int _index = 1;
+        private static int _colorIndex = 1;
         private static string dDefaultValue = "2";
 
         [CommandMethod("wsw")]
@@ -53,31 +53,30 @@ namespace DamStability.Loads
         public void TraceBoundary_point(Point3d p3)
         {
             Document mdiActiveDoc = Application.DocumentManager.MdiActiveDocument;
-            Database db = mdiActiveDoc.Database;
             Editor ed = mdiActiveDoc.Editor;
 
             // TraceBoundary returns new, database-unresident curves. They only appear in the
             // drawing because they are appended to model space below.
-            DBObjectCollection cltObj = ed.TraceBoundary(p3, true);
-            if (cltObj.Count > 0)
+            DBObjectCollection boundaries = ed.TraceBoundary(p3, true);
+            if (boundaries.Count > 0)
             {
                 Transaction trans = mdiActiveDoc.TransactionManager.StartTransaction();
                 using (trans)
                 {
-                    BlockTable Bt = trans.GetObject(mdiActiveDoc.Database.BlockTableId, OpenMode.ForRead) as BlockTable;
-                    BlockTableRecord Btr = trans.GetObject(Bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
+                    BlockTable bt = trans.GetObject(mdiActiveDoc.Database.BlockTableId, OpenMode.ForRead) as BlockTable;
+                    BlockTableRecord btr = trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
 
-                    ObjectIdCollection objIds = new ObjectIdCollection();
-                    foreach (DBObject obj in cltObj)
+                    foreach (DBObject obj in boundaries)
                     {
                         Polyline pl = obj as Polyline;
                         if (pl != null)
                         {
-                            // _index is static, so it keeps rising for as long as the add-in stays
-                            // loaded. Each traced region gets the next color index, and exports
-                            // later write that color as the material number. AutoCAD color indices
-                            // run from 1 to 255, so after 255 the counter starts again at 1.
-                            pl.ColorIndex = _index;
+                            // _colorIndex is static, so it keeps rising for as long as the add-in
+                            // stays loaded. Each traced region gets the next color index, and
+                            // exports later write that color as the material number. AutoCAD color
+                            // indices run from 1 to 255, so after 255 the counter starts again at
+                            // 1.
+                            pl.ColorIndex = _colorIndex;
 
                             ed.WriteMessage("_polygon ");
                             for (int i = 0; i < pl.NumberOfVertices; i++)
@@ -90,13 +89,13 @@ namespace DamStability.Loads
                             }
                             pl.LineWeight = LineWeight.LineWeight050;
 
-                            objIds.Add(Btr.AppendEntity(pl));
+                            btr.AppendEntity(pl);
                             trans.AddNewlyCreatedDBObject(pl, true);
                         }
                     }
                     // The counter advances once per traced point, not per polyline, so every
                     // boundary found from one point shares a color.
-                    _index = _index % 255 + 1;
+                    _colorIndex = _colorIndex % 255 + 1;
                     trans.Commit();
                 }
             }
@@ -119,74 +118,74 @@ namespace DamStability.Loads
                 // least three numbers per line. The reader is closed when the command ends.
                 using StreamReader streamRd = File.OpenText("C:\\CYDAREL\\Fs.txt");
                 string s0 = streamRd.ReadLine();
-                int siin = int.Parse(s0);
-                // There must be at least one row. With zero rows the [siin-1] lookups below fall
+                int rowCount = int.Parse(s0);
+                // There must be at least one row. With zero rows the [rowCount-1] lookups below fall
                 // outside the array.
-                double[,] SSR_X5 = new double[siin, 3];
-                for (int i = 0; i < siin; i++)
+                double[,] rows = new double[rowCount, 3];
+                for (int i = 0; i < rowCount; i++)
                 {
                     string s1 = streamRd.ReadLine();
                     //利用逗号 分离字符串
                     string[] s = s1.Split(',');
                     for (int j = 0; j < 3; j++)
-                        SSR_X5[i, j] = double.Parse(s[j]);
+                        rows[i, j] = double.Parse(s[j]);
                 }
-                double lingsu1;
-                double lingsu2;
+                double rangeX;
+                double rangeY;
                
                         // The chart's scale comes from the first and last rows only. The first row
                         // maps to the lower-left of the plot area and the last row to the
                         // upper-right. Equal first and last values in a column divide by zero.
-                        lingsu1 = SSR_X5[siin - 1, 0] - SSR_X5[0, 0];
-                        lingsu2 = SSR_X5[siin - 1, 1] - SSR_X5[0, 1];
+                        rangeX = rows[rowCount - 1, 0] - rows[0, 0];
+                        rangeY = rows[rowCount - 1, 1] - rows[0, 1];
                    
-                Polyline SSR_ZX5 = new Polyline();
-                double xxx;
-                double yyy;
+                Polyline curve = new Polyline();
+                double px;
+                double py;
                 
                 
                         
                        
-                for (int i = 0; i < siin; i++)
+                for (int i = 0; i < rowCount; i++)
                         {
                              // Data is scaled to 9 units wide and 5 high inside the 10 × 6 frame,
                              // with a 0.5 margin. Example: frame at (0,0), first row at (x0,y0)
                              // and last at (x1,y1). A row halfway in both columns plots at (5, 3).
-                             xxx = (SSR_X5[i, 0] - SSR_X5[0, 0]) / lingsu1 * 9 + 0.5 + x;
-                             yyy = (SSR_X5[i, 1] - SSR_X5[0, 1]) / lingsu2 * 5+ 0.5 + y;
-                            SSR_ZX5.AddVertexAt(i, new Point2d(xxx, yyy), 0, 0, 0);
-                            Point3d p3Number = new Point3d(xxx, yyy, 0);
-                            ToModelSpace(DBText(p3Number, "(" + SSR_X5[i, 0] + "," + SSR_X5[i, 1] + ")", 0.2));
+                             px = (rows[i, 0] - rows[0, 0]) / rangeX * 9 + 0.5 + x;
+                             py = (rows[i, 1] - rows[0, 1]) / rangeY * 5+ 0.5 + y;
+                            curve.AddVertexAt(i, new Point2d(px, py), 0, 0, 0);
+                            Point3d labelPoint = new Point3d(px, py, 0);
+                            ToModelSpace(DBText(labelPoint, "(" + rows[i, 0] + "," + rows[i, 1] + ")", 0.2));
                         }
                
-                ToModelSpace(SSR_ZX5);
+                ToModelSpace(curve);
             }
         }
         [CommandMethod("inp")]
-        public void creat_tunnel_input()
+        public void ExportEightNodeInput()
         {
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
             //创建一个文件对象
             using FileStream fileStream = new FileStream("C:\\CYDAREL\\ctinput.txt", FileMode.Create);
             //创建一个写入流对象
-            using StreamWriter textFromFile = new StreamWriter(fileStream);
+            using StreamWriter writer = new StreamWriter(fileStream);
 
             Entity ent = null;
             DBText acText = new DBText();
             PromptSelectionResult res;
             res = ed.GetSelection();
             Polyline acPoly = new Polyline();
-            double xx = -20;
-            double xxx = 20;
-            double yy = 0;
+            double leftX = -20;
+            double rightX = 20;
+            double baseY = 0;
             if (res.Status == PromptStatus.OK)
             {
                 using (Transaction trans = db.TransactionManager.StartTransaction())
                 {
                     SelectionSet curSelSet = res.Value;
-                    int siin = 0;
-                    int jiao = 0;
+                    int elementCount = 0;
+                    int materialCount = 0;
                     foreach (ObjectId id in curSelSet.GetObjectIds())
                     {
                         // First pass only counts closed polylines and Materials-layer texts so the
@@ -198,7 +197,7 @@ namespace DamStability.Loads
                             acPoly = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                             if (acPoly.Closed)
                             {
-                                siin++;
+                                elementCount++;
                             }
                         }
                         // Only single-line text on the Materials layer counts as a material, which
@@ -207,16 +206,16 @@ namespace DamStability.Loads
                         {
                             if (ent.GetType() == acText.GetType())
                             {
-                                jiao++;
+                                materialCount++;
                             }
                         }
 
                     }
-                    string[] ye_mess = new string[jiao];
-                    int[,] y_zong = new int[10, siin];//存储的是单元的编号
-                    double[,] SSR_X5 = new double[3, siin * 8];//存储的是节点的坐标
-                    siin = 0;
-                    jiao = 0;
+                    string[] materials = new string[materialCount];
+                    int[,] elements = new int[10, elementCount];//存储的是单元的编号
+                    double[,] nodes = new double[3, elementCount * 8];//存储的是节点的坐标
+                    elementCount = 0;
+                    materialCount = 0;
                     foreach (ObjectId id in curSelSet.GetObjectIds())
                     {
                         ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
@@ -225,14 +224,15 @@ namespace DamStability.Loads
                             acPoly = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                             if (acPoly.Closed)
                             {
-                                // Rows 1 to 8 hold this element's 1-based slot numbers siin*8+1 to
-                                // siin*8+8. Row 9 holds the polyline color index, which becomes
-                                // the element's material column. The boundary tracing commands
-                                // give each traced region its own color index.
-                                y_zong[0, siin] = siin + 1;
-                                y_zong[1, siin] = siin * 8 + 1; y_zong[2, siin] = siin * 8 + 2; y_zong[3, siin] = siin * 8 + 3;
-                                y_zong[4, siin] = siin * 8 + 4; y_zong[5, siin] = siin * 8 + 5; y_zong[6, siin] = siin * 8 + 6;
-                                y_zong[7, siin] = siin * 8 + 7; y_zong[8, siin] = siin * 8 + 8; y_zong[9, siin] = acPoly.ColorIndex;
+                                // Rows 1 to 8 hold this element's 1-based slot numbers
+                                // elementCount*8+1 to elementCount*8+8. Row 9 holds the polyline
+                                // color index, which becomes the element's material column. The
+                                // boundary tracing commands give each traced region its own color
+                                // index.
+                                elements[0, elementCount] = elementCount + 1;
+                                elements[1, elementCount] = elementCount * 8 + 1; elements[2, elementCount] = elementCount * 8 + 2; elements[3, elementCount] = elementCount * 8 + 3;
+                                elements[4, elementCount] = elementCount * 8 + 4; elements[5, elementCount] = elementCount * 8 + 5; elements[6, elementCount] = elementCount * 8 + 6;
+                                elements[7, elementCount] = elementCount * 8 + 7; elements[8, elementCount] = elementCount * 8 + 8; elements[9, elementCount] = acPoly.ColorIndex;
                                 // A polyline with fewer than 8 vertices is taken as a 4-corner
                                 // quad. Its corners go to the even slots 0, 2, 4 and 6, and the
                                 // odd slots receive edge midpoints. More than four vertices would
@@ -241,41 +241,41 @@ namespace DamStability.Loads
                                 {
                                     for (int fi = 0; fi < acPoly.NumberOfVertices; fi++)
                                     {
-                                        Point3d x1 = acPoly.GetPoint3dAt(fi);
-                                        SSR_X5[0, siin * 8 + fi * 2] = siin * 8 + fi * 2 + 1;
-                                        SSR_X5[1, siin * 8 + fi * 2] = x1.X;
-                                        SSR_X5[2, siin * 8 + fi * 2] = x1.Y;
+                                        Point3d vertex = acPoly.GetPoint3dAt(fi);
+                                        nodes[0, elementCount * 8 + fi * 2] = elementCount * 8 + fi * 2 + 1;
+                                        nodes[1, elementCount * 8 + fi * 2] = vertex.X;
+                                        nodes[2, elementCount * 8 + fi * 2] = vertex.Y;
                                     }
                                     // Each midside node is the average of its two neighbouring
                                     // corners, so slot 1 lies halfway from corner 0 to corner 2.
                                     // Example: corners (0,0) and (2,0) give (1,0).
-                                    SSR_X5[0, siin * 8 + 1] = siin * 8 + 1 + 1;
-                                    SSR_X5[1, siin * 8 + 1] = (SSR_X5[1, siin * 8] + SSR_X5[1, siin * 8 + 2]) / 2;
-                                    SSR_X5[2, siin * 8 + 1] = (SSR_X5[2, siin * 8] + SSR_X5[2, siin * 8 + 2]) / 2;
+                                    nodes[0, elementCount * 8 + 1] = elementCount * 8 + 1 + 1;
+                                    nodes[1, elementCount * 8 + 1] = (nodes[1, elementCount * 8] + nodes[1, elementCount * 8 + 2]) / 2;
+                                    nodes[2, elementCount * 8 + 1] = (nodes[2, elementCount * 8] + nodes[2, elementCount * 8 + 2]) / 2;
 
-                                    SSR_X5[0, siin * 8 + 3] = siin * 8 + 3 + 1;
-                                    SSR_X5[1, siin * 8 + 3] = (SSR_X5[1, siin * 8 + 4] + SSR_X5[1, siin * 8 + 2]) / 2;
-                                    SSR_X5[2, siin * 8 + 3] = (SSR_X5[2, siin * 8 + 4] + SSR_X5[2, siin * 8 + 2]) / 2;
+                                    nodes[0, elementCount * 8 + 3] = elementCount * 8 + 3 + 1;
+                                    nodes[1, elementCount * 8 + 3] = (nodes[1, elementCount * 8 + 4] + nodes[1, elementCount * 8 + 2]) / 2;
+                                    nodes[2, elementCount * 8 + 3] = (nodes[2, elementCount * 8 + 4] + nodes[2, elementCount * 8 + 2]) / 2;
 
-                                    SSR_X5[0, siin * 8 + 5] = siin * 8 + 5 + 1;
-                                    SSR_X5[1, siin * 8 + 5] = (SSR_X5[1, siin * 8 + 4] + SSR_X5[1, siin * 8 + 6]) / 2;
-                                    SSR_X5[2, siin * 8 + 5] = (SSR_X5[2, siin * 8 + 4] + SSR_X5[2, siin * 8 + 6]) / 2;
+                                    nodes[0, elementCount * 8 + 5] = elementCount * 8 + 5 + 1;
+                                    nodes[1, elementCount * 8 + 5] = (nodes[1, elementCount * 8 + 4] + nodes[1, elementCount * 8 + 6]) / 2;
+                                    nodes[2, elementCount * 8 + 5] = (nodes[2, elementCount * 8 + 4] + nodes[2, elementCount * 8 + 6]) / 2;
 
-                                    SSR_X5[0, siin * 8 + 7] = siin * 8 + 7 + 1;
-                                    SSR_X5[1, siin * 8 + 7] = (SSR_X5[1, siin * 8] + SSR_X5[1, siin * 8 + 6]) / 2;
-                                    SSR_X5[2, siin * 8 + 7] = (SSR_X5[2, siin * 8] + SSR_X5[2, siin * 8 + 6]) / 2;
+                                    nodes[0, elementCount * 8 + 7] = elementCount * 8 + 7 + 1;
+                                    nodes[1, elementCount * 8 + 7] = (nodes[1, elementCount * 8] + nodes[1, elementCount * 8 + 6]) / 2;
+                                    nodes[2, elementCount * 8 + 7] = (nodes[2, elementCount * 8] + nodes[2, elementCount * 8 + 6]) / 2;
                                 }
                                 else
                                 {
                                     for (int fi = 0; fi < acPoly.NumberOfVertices; fi++)
                                     {
-                                        Point3d x1 = acPoly.GetPoint3dAt(fi);
-                                        SSR_X5[0, siin * 8 + fi] = siin * 8 + fi + 1;
-                                        SSR_X5[1, siin * 8 + fi] = x1.X;
-                                        SSR_X5[2, siin * 8 + fi] = x1.Y;
+                                        Point3d vertex = acPoly.GetPoint3dAt(fi);
+                                        nodes[0, elementCount * 8 + fi] = elementCount * 8 + fi + 1;
+                                        nodes[1, elementCount * 8 + fi] = vertex.X;
+                                        nodes[2, elementCount * 8 + fi] = vertex.Y;
                                     }
                                 }
-                                siin++;
+                                elementCount++;
                             }
                         }
                         if (ent.Layer.ToString() == "Materials")
@@ -283,40 +283,40 @@ namespace DamStability.Loads
                             if (ent.GetType() == acText.GetType())
                             {
                                 acText = trans.GetObject(id, OpenMode.ForRead, true) as DBText;
-                                ye_mess[jiao] = acText.TextString;
-                                jiao++;
+                                materials[materialCount] = acText.TextString;
+                                materialCount++;
                             }
                         }
                     }
                     //对节点进行压缩,首先计算节点数量
 
-                    int[] id_gx = new int[siin * 8 + 1];
-                    // Each of the siin*8 node slots is looked up by its 1-based slot number, so
-                    // this map has one spare entry at index 0. Every slot starts by pointing at
-                    // itself.
-                    for (int ix = 0; ix < siin * 8 + 1; ix++)
+                    int[] nodeMap = new int[elementCount * 8 + 1];
+                    // Each of the elementCount*8 node slots is looked up by its 1-based slot
+                    // number, so this map has one spare entry at index 0. Every slot starts by
+                    // pointing at itself.
+                    for (int ix = 0; ix < elementCount * 8 + 1; ix++)
                     {
-                        id_gx[ix] = ix;
+                        nodeMap[ix] = ix;
                     }
                     // Merge pass over all slot pairs, O(n²) in the slot count. Two slots closer
                     // than 0.001 drawing units are treated as one node. The later slot gets id 0,
                     // which drops it from the output, and its map entry is redirected to the
                     // earlier slot, so elements sharing a corner reference one node.
-                    for (int ix = 0; ix < siin * 8 - 1; ix++)
+                    for (int ix = 0; ix < elementCount * 8 - 1; ix++)
                     {
-                        for (int jx = ix + 1; jx < siin * 8; jx++)
+                        for (int jx = ix + 1; jx < elementCount * 8; jx++)
                         {
-                            double x11 = SSR_X5[1, ix];
-                            double y11 = SSR_X5[2, ix];
-                            double x12 = SSR_X5[1, jx];
-                            double y12 = SSR_X5[2, jx];
+                            double x11 = nodes[1, ix];
+                            double y11 = nodes[2, ix];
+                            double x12 = nodes[1, jx];
+                            double y12 = nodes[2, jx];
                             double r = Math.Sqrt((x11 - x12) * (x11 - x12) + (y11 - y12) * (y11 - y12));
                             if (r < 0.001)
                             {
                                 // A zero id marks a slot as a duplicate. The renumbering and
                                 // output loops below skip every slot whose id is not positive.
-                                SSR_X5[0, jx] = 0;
-                                id_gx[jx + 1] = id_gx[ix + 1];
+                                nodes[0, jx] = 0;
+                                nodeMap[jx + 1] = nodeMap[ix + 1];
                             }
                         }
 
@@ -325,74 +325,74 @@ namespace DamStability.Loads
                     // ids 1,2,0,4 the result is 1,2,0,3, and n ends as the node count written in
                     // the header.
                     int n = 0;
-                    for (int ix = 0; ix < siin * 8; ix++)
+                    for (int ix = 0; ix < elementCount * 8; ix++)
                     {
-                        if (SSR_X5[0, ix] > 0)
+                        if (nodes[0, ix] > 0)
                         {
                             n++;
-                            SSR_X5[0, ix] = n;
+                            nodes[0, ix] = n;
                         }
                     }
                     // Header line: node count, element count, material count. All three must agree
                     // with the row counts written after it.
-                    textFromFile.WriteLine(n + " , " + siin + " , " + jiao);
+                    writer.WriteLine(n + " , " + elementCount + " , " + materialCount);
                     // Material rows are written in reverse selection order. Each label is split on
                     // '-' and fields 1 to 5 are written, with 0.0 inserted after the second. The
                     // label's own first field, its number, is not written. A label needs at least
                     // six '-'-separated fields, so no value inside it may itself contain '-'.
-                    for (int j_me = jiao - 1; j_me >= 0; j_me--)
+                    for (int j = materialCount - 1; j >= 0; j--)
                     {
 
-                        string[] me_a1 = ye_mess[j_me].Split('-');
-                        textFromFile.WriteLine(me_a1[1] + " , " + me_a1[2] + " , 0.0 , " + me_a1[3] + " , " + me_a1[4] + " , " + me_a1[5]);
+                        string[] fields = materials[j].Split('-');
+                        writer.WriteLine(fields[1] + " , " + fields[2] + " , 0.0 , " + fields[3] + " , " + fields[4] + " , " + fields[5]);
                     }
-                    ObjectId txt_map = AddLayer("node_label", 3, db);
-                    SetCurrentLayerById(txt_map, db);
-                    for (int ix = 0; ix < siin * 8; ix++)
+                    ObjectId labelLayer = AddLayer("node_label", 3, db);
+                    SetCurrentLayerById(labelLayer, db);
+                    for (int ix = 0; ix < elementCount * 8; ix++)
                     {
-                        if (SSR_X5[0, ix] > 0)
+                        if (nodes[0, ix] > 0)
                         {
-                            textFromFile.WriteLine(SSR_X5[0, ix] + " , " + SSR_X5[1, ix] + " , " + SSR_X5[2, ix]);
+                            writer.WriteLine(nodes[0, ix] + " , " + nodes[1, ix] + " , " + nodes[2, ix]);
 
-                            ToModelSpace(DBTextMid(new Point3d(SSR_X5[1, ix], SSR_X5[2, ix], 0), SSR_X5[0, ix].ToString(), 0.1));
+                            ToModelSpace(DBTextMid(new Point3d(nodes[1, ix], nodes[2, ix], 0), nodes[0, ix].ToString(), 0.1));
                         }
                     }
-                    LayerTableRecord l2 = GetLayer("0", db);
-                    SetCurrentLayer(l2, db); 
+                    LayerTableRecord layer = GetLayer("0", db);
+                    SetCurrentLayer(layer, db); 
                     // Element row: element number, then the eight node numbers, then the
                     // polyline's color index. Each node number is resolved in two steps. The slot
-                    // goes through id_gx to the surviving slot, and that slot's renumbered id is
+                    // goes through nodeMap to the surviving slot, and that slot's renumbered id is
                     // read back with the -1 converting to a 0-based column.
-                    for (int ix = 0; ix < siin; ix++)
+                    for (int ix = 0; ix < elementCount; ix++)
                     {
-                        textFromFile.WriteLine(y_zong[0, ix] + " , " + SSR_X5[0, id_gx[y_zong[1, ix]] - 1] + " , " + SSR_X5[0, id_gx[y_zong[2, ix]] - 1] + " , " + SSR_X5[0, id_gx[y_zong[3, ix]] - 1] + " , " + SSR_X5[0, id_gx[y_zong[4, ix]] - 1] + " , " + SSR_X5[0, id_gx[y_zong[5, ix]] - 1]
-                            + " , " + SSR_X5[0, id_gx[y_zong[6, ix]] - 1] + " , " + SSR_X5[0, id_gx[y_zong[7, ix]] - 1] + " , " + SSR_X5[0, id_gx[y_zong[8, ix]] - 1] + " , " + y_zong[9, ix]);
+                        writer.WriteLine(elements[0, ix] + " , " + nodes[0, nodeMap[elements[1, ix]] - 1] + " , " + nodes[0, nodeMap[elements[2, ix]] - 1] + " , " + nodes[0, nodeMap[elements[3, ix]] - 1] + " , " + nodes[0, nodeMap[elements[4, ix]] - 1] + " , " + nodes[0, nodeMap[elements[5, ix]] - 1]
+                            + " , " + nodes[0, nodeMap[elements[6, ix]] - 1] + " , " + nodes[0, nodeMap[elements[7, ix]] - 1] + " , " + nodes[0, nodeMap[elements[8, ix]] - 1] + " , " + elements[9, ix]);
                     }
                     // Boundary codes for each node. A node gets a new running code in a1 unless it
                     // lies within 0.001 of x = -20 or x = 20, and a new code in a2 unless it lies
-                    // within 0.001 of y = 0. One counter, pd, feeds both columns. Example: an
-                    // interior node after pd = 4 gets a1 = 5 and a2 = 6. A node on x = -20 above
+                    // within 0.001 of y = 0. One counter, code, feeds both columns. Example: an
+                    // interior node after code = 4 gets a1 = 5 and a2 = 6. A node on x = -20 above
                     // the base gets a1 = 0 and a2 = 5.
-                    int pd = 0;
-                    for (int ix = 0; ix < siin * 8; ix++)
+                    int code = 0;
+                    for (int ix = 0; ix < elementCount * 8; ix++)
                     {
-                        if (SSR_X5[0, ix] > 0)
+                        if (nodes[0, ix] > 0)
                         {
-                            double dx1 = Math.Abs(SSR_X5[1, ix] - xx);
-                            double dx2 = Math.Abs(SSR_X5[1, ix] - xxx);
-                            double dy2 = Math.Abs(SSR_X5[2, ix] - yy);
+                            double dx1 = Math.Abs(nodes[1, ix] - leftX);
+                            double dx2 = Math.Abs(nodes[1, ix] - rightX);
+                            double dy2 = Math.Abs(nodes[2, ix] - baseY);
                             int a1 = 0, a2 = 0;
                             if (dx1 > 0.001 && dx2 > 0.001)
                             {
-                                pd++;
-                                a1 = pd;
+                                code++;
+                                a1 = code;
                             }
                             if (dy2 > 0.001 )
                             {
-                                pd++;
-                                a2 = pd;
+                                code++;
+                                a2 = code;
                             }
-                            textFromFile.WriteLine(SSR_X5[0, ix] + " , " + a1 + " , " + a2);
+                            writer.WriteLine(nodes[0, ix] + " , " + a1 + " , " + a2);
 
                         }
                     }
@@ -400,7 +400,7 @@ namespace DamStability.Loads
                     trans.Commit();
                 }
             }
-            textFromFile.Close();//必须关闭 否则文件会损坏
+            writer.Close();//必须关闭 否则文件会损坏
             fileStream.Close();
 
 
@@ -409,24 +409,24 @@ namespace DamStability.Loads
         public void SSR_TUNNEL_MAT()
         {
             Database db = HostApplicationServices.WorkingDatabase;
-            double sc = ReadNumberInput();
+            double count = ReadNumberInput();
             Point2d p2 = ReadPoint2d();
             double x = p2.X;
             double y = p2.Y;
             // The header is written before the layer switch, so it is not on the Materials layer
             // and is not counted as a material by the "inp" export.
             ToModelSpace(DBTextMid(new Point3d(x, y, 0), "n-φ-c(kPa)-gama-E(kPa)-μ", 3));
-            ObjectId txt_map = AddLayer("Materials", 6, db);
-            SetCurrentLayerById(txt_map, db);
-            // sc comes from free text, so a fractional count rounds up in this loop. Each material
-            // row sits 5 units below the previous one and starts with the default parameter set
-            // for the user to edit.
-            for (int n = 0; n < sc; n++)
+            ObjectId layerId = AddLayer("Materials", 6, db);
+            SetCurrentLayerById(layerId, db);
+            // count comes from free text, so a fractional count rounds up in this loop. Each
+            // material row sits 5 units below the previous one and starts with the default
+            // parameter set for the user to edit.
+            for (int n = 0; n < count; n++)
             {
                 ToModelSpace(DBTextMid(new Point3d(x, y - (n + 1) * 5, 0), (n + 1).ToString() + "-20.0-20.0-23.0-1.0e6-0.2", 3));
             }
-            LayerTableRecord l2 = GetLayer("0", db);
-            SetCurrentLayer(l2, db); 
+            LayerTableRecord layer = GetLayer("0", db);
+            SetCurrentLayer(layer, db); 
         }
         public double ReadNumberInput()
         {
@@ -437,13 +437,13 @@ namespace DamStability.Loads
             // as a number.
             double v = 1;
 
-            PromptStringOptions psoDIST = new PromptStringOptions("\n请输入数字: ");
-            psoDIST.AllowSpaces = true;
-            psoDIST.DefaultValue = dDefaultValue;
-            PromptResult rets = doc.Editor.GetString(psoDIST);
+            PromptStringOptions options = new PromptStringOptions("\n请输入数字: ");
+            options.AllowSpaces = true;
+            options.DefaultValue = dDefaultValue;
+            PromptResult result = doc.Editor.GetString(options);
 
             //Status状态值是枚举法enum PromptStatus
-            if (rets.Status != PromptStatus.OK)
+            if (result.Status != PromptStatus.OK)
             {
                 ed.WriteMessage("Error");
             }
@@ -451,10 +451,10 @@ namespace DamStability.Loads
             {
                 try
                 {
-                    v = double.Parse(rets.StringResult);
+                    v = double.Parse(result.StringResult);
                     // The last valid entry becomes the default for the next prompt, and stays so
                     // for the session because the field is static.
-                    dDefaultValue = rets.StringResult;
+                    dDefaultValue = result.StringResult;
                 }
                 catch
                 {
@@ -464,7 +464,7 @@ namespace DamStability.Loads
             return v;
         }
         [CommandMethod("ty")]
-        public void creat_tunnel_input1()
+        public void ExportFourNodeInput()
         {
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
@@ -472,7 +472,7 @@ namespace DamStability.Loads
             //创建一个文件对象
             using FileStream fileStream = new FileStream("C:\\CYDAREL\\ctinput_ele.txt", FileMode.Create);
             //创建一个写入流对象
-            using StreamWriter textFromFile = new StreamWriter(fileStream);
+            using StreamWriter writer = new StreamWriter(fileStream);
 
             Entity ent = null;
             PromptSelectionResult res;
@@ -484,7 +484,7 @@ namespace DamStability.Loads
                 using (Transaction trans = db.TransactionManager.StartTransaction())
                 {
                     SelectionSet curSelSet = res.Value;
-                    int siin = 0;
+                    int elementCount = 0;
                     foreach (ObjectId id in curSelSet.GetObjectIds())
                     {
                         ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
@@ -493,13 +493,13 @@ namespace DamStability.Loads
                             acPoly = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                             if (acPoly.Closed)
                             {
-                                siin++;
+                                elementCount++;
                             }
                         }
                     }
-                    int[,] y_zong = new int[6, siin];//存储的是单元的编号
-                    double[,] SSR_X5 = new double[3, siin * 4];//存储的是节点的坐标
-                    siin = 0;
+                    int[,] elements = new int[6, elementCount];//存储的是单元的编号
+                    double[,] nodes = new double[3, elementCount * 4];//存储的是节点的坐标
+                    elementCount = 0;
                     foreach (ObjectId id in curSelSet.GetObjectIds())
                     {
                         ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
@@ -508,73 +508,73 @@ namespace DamStability.Loads
                             acPoly = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                             if (acPoly.Closed)
                             {
-                                y_zong[0, siin] = siin + 1;
-                                y_zong[1, siin] = siin * 4 + 1; y_zong[2, siin] = siin * 4 + 2; y_zong[3, siin] = siin * 4 + 3;
-                                y_zong[4, siin] = siin * 4 + 4; y_zong[5, siin] = acPoly.ColorIndex;
+                                elements[0, elementCount] = elementCount + 1;
+                                elements[1, elementCount] = elementCount * 4 + 1; elements[2, elementCount] = elementCount * 4 + 2; elements[3, elementCount] = elementCount * 4 + 3;
+                                elements[4, elementCount] = elementCount * 4 + 4; elements[5, elementCount] = acPoly.ColorIndex;
 
                                     for (int fi = 0; fi < acPoly.NumberOfVertices; fi++)
                                     {
-                                        Point3d x1 = acPoly.GetPoint3dAt(fi);
-                                        SSR_X5[0, siin * 4 + fi] = siin * 4 + fi + 1;
-                                        SSR_X5[1, siin * 4 + fi] = x1.X;
-                                        SSR_X5[2, siin * 4 + fi] = x1.Y;
+                                        Point3d vertex = acPoly.GetPoint3dAt(fi);
+                                        nodes[0, elementCount * 4 + fi] = elementCount * 4 + fi + 1;
+                                        nodes[1, elementCount * 4 + fi] = vertex.X;
+                                        nodes[2, elementCount * 4 + fi] = vertex.Y;
 
                                     }
-                                siin++;
+                                elementCount++;
                             }
                         }
                     }
                     // Same slot map and merge as the 8-node export, with 4 slots per element. Each
                     // closed polyline must have at most 4 vertices, or its writes run into the
                     // next element's slots.
-                    int[] id_gx = new int[siin * 4 + 1];
-                    for (int ix = 0; ix < siin * 4 + 1; ix++)
+                    int[] nodeMap = new int[elementCount * 4 + 1];
+                    for (int ix = 0; ix < elementCount * 4 + 1; ix++)
                     {
-                        id_gx[ix] = ix;
+                        nodeMap[ix] = ix;
                     }
-                    for (int ix = 0; ix < siin * 4 - 1; ix++)
+                    for (int ix = 0; ix < elementCount * 4 - 1; ix++)
                     {
-                        for (int jx = ix + 1; jx < siin * 4; jx++)
+                        for (int jx = ix + 1; jx < elementCount * 4; jx++)
                         {
-                            double x11 = SSR_X5[1, ix];
-                            double y11 = SSR_X5[2, ix];
-                            double x12 = SSR_X5[1, jx];
-                            double y12 = SSR_X5[2, jx];
+                            double x11 = nodes[1, ix];
+                            double y11 = nodes[2, ix];
+                            double x12 = nodes[1, jx];
+                            double y12 = nodes[2, jx];
                             double r = Math.Sqrt((x11 - x12) * (x11 - x12) + (y11 - y12) * (y11 - y12));
                             if (r < 0.001)
                             {
-                                SSR_X5[0, jx] = 0;
-                                id_gx[jx + 1] = id_gx[ix + 1];
+                                nodes[0, jx] = 0;
+                                nodeMap[jx + 1] = nodeMap[ix + 1];
                             }
                         }
 
                     }
                     int n = 0;
-                    for (int ix = 0; ix < siin * 4; ix++)
+                    for (int ix = 0; ix < elementCount * 4; ix++)
                     {
-                        if (SSR_X5[0, ix] > 0)
+                        if (nodes[0, ix] > 0)
                         {
                             n++;
-                            SSR_X5[0, ix] = n;
+                            nodes[0, ix] = n;
                         }
                     }
                     // File layout: node count, one "x , y" row per surviving node, element count,
                     // then four node numbers and the color index per element. Node numbers are the
                     // 1-based dense ids given in the renumbering pass.
-                    textFromFile.WriteLine(n);
-                    for (int ix = 0; ix < siin * 4; ix++)
+                    writer.WriteLine(n);
+                    for (int ix = 0; ix < elementCount * 4; ix++)
                     {
-                        if (SSR_X5[0, ix] > 0)
+                        if (nodes[0, ix] > 0)
                         {
-                            textFromFile.WriteLine(SSR_X5[1, ix] + " , " + SSR_X5[2, ix]);
+                            writer.WriteLine(nodes[1, ix] + " , " + nodes[2, ix]);
                         }
                     }
-                    textFromFile.WriteLine(siin );
-                    for (int ix = 0; ix < siin ; ix++)
+                    writer.WriteLine(elementCount );
+                    for (int ix = 0; ix < elementCount ; ix++)
                     {
-                        // Node ids are resolved through id_gx exactly as in the 8-node export, so
+                        // Node ids are resolved through nodeMap exactly as in the 8-node export, so
                         // merged corners point at the surviving node.
-                        textFromFile.WriteLine(SSR_X5[0, id_gx[y_zong[1, ix]] - 1] + " , " + SSR_X5[0, id_gx[y_zong[2, ix]] - 1] + " , " + SSR_X5[0, id_gx[y_zong[3, ix]] - 1] + " , " + SSR_X5[0, id_gx[y_zong[4, ix]] - 1] + " , " + y_zong[5, ix]);
+                        writer.WriteLine(nodes[0, nodeMap[elements[1, ix]] - 1] + " , " + nodes[0, nodeMap[elements[2, ix]] - 1] + " , " + nodes[0, nodeMap[elements[3, ix]] - 1] + " , " + nodes[0, nodeMap[elements[4, ix]] - 1] + " , " + elements[5, ix]);
                         
                         
                     }
@@ -582,7 +582,7 @@ namespace DamStability.Loads
                     trans.Commit();
                 }
             }
-            textFromFile.Close();//必须关闭 否则文件会损坏
+            writer.Close();//必须关闭 否则文件会损坏
             fileStream.Close();
 
 
@@ -590,45 +590,43 @@ namespace DamStability.Loads
         [CommandMethod("lld")]
         public void line_div()
         {
-            Document doc = Application.DocumentManager.MdiActiveDocument;
-            Editor ed = doc.Editor;
             int NUM = 10;//纵横份数
-            double N_ED = 10.0;//近密远疏的边缘密度:NUM份为一倍
+            double edgeRatio = 10.0;//近密远疏的边缘密度:NUM份为一倍
 
-            // Growth ratio between successive cells, chosen so the last of NUM cells is N_ED times
-            // the first. With NUM = 10 and N_ED = 10 the ratio is 10^(1/9), about 1.2915, and the
-            // last cell is 1.2915^9 = 10 times the first.
-            double AC_NUM_fd = Math.Log10(N_ED) / (NUM * 1.0f - 1.0f);
-            AC_NUM_fd = Math.Pow(10, AC_NUM_fd);
+            // Growth ratio between successive cells, chosen so the last of NUM cells is edgeRatio
+            // times the first. With NUM = 10 and edgeRatio = 10 the ratio is 10^(1/9), about
+            // 1.2915, and the last cell is 1.2915^9 = 10 times the first.
+            double growth = Math.Log10(edgeRatio) / (NUM * 1.0f - 1.0f);
+            growth = Math.Pow(10, growth);
             // A ratio of exactly 1 gives 0/0 in the geometric series formula, so the first-cell
             // fraction is taken as 1/NUM instead.
-            double AC_NUM_ed = 1;
+            double firstCell = 1;
             //注意等于1的情况 需特殊考虑 
-            if (AC_NUM_fd == 1)
+            if (growth == 1)
             {
-               AC_NUM_ed = 1.0f / (NUM * 1.0f);
+               firstCell = 1.0f / (NUM * 1.0f);
             }
             else
             {
                // First cell as a fraction of the whole length: (1 - r) / (1 - r^NUM). For r ≈
                // 1.2915 and NUM = 10 this is about 0.0256 of the line.
-               AC_NUM_ed = (1 - AC_NUM_fd) / (1 - Math.Pow(AC_NUM_fd, NUM * 1.0f));
+               firstCell = (1 - growth) / (1 - Math.Pow(growth, NUM * 1.0f));
             }
 
             Polyline pl1=GetPolyLine();
             if (pl1 == null)
                 return;
-            double le1 = pl1.Length;
+            double length1 = pl1.Length;
             double[,] point1 = new double[NUM+1, 2];
             for (int it = 0; it < NUM + 1; it++)
             {
                 // Both picked polylines are divided evenly into NUM parts by length. Point it on
                 // the first curve is paired with point it on the second, so both must run in the
                 // same direction for the quads not to cross.
-                double alt = 0 + le1 * (it * 1.0f / NUM);
+                double dist = 0 + length1 * (it * 1.0f / NUM);
                 // The clamp keeps rounding from passing a distance beyond the curve length.
-                if (alt > le1) alt = le1;
-                Point3d p3 = pl1.GetPointAtDist(alt);
+                if (dist > length1) dist = length1;
+                Point3d p3 = pl1.GetPointAtDist(dist);
                 point1[it, 0] =p3.X;
                 point1[it, 1] = p3.Y;
                 
@@ -636,13 +634,13 @@ namespace DamStability.Loads
             Polyline pl2 = GetPolyLine();
             if (pl2 == null)
                 return;
-            double le2 = pl2.Length;
+            double length2 = pl2.Length;
             double[,] point2 = new double[NUM+1, 2];
             for (int it = 0; it < NUM + 1; it++)
             {
-                double alt2 = 0 + le2 * (it * 1.0f / NUM);
-                if (alt2 > le2) alt2 = le2;
-                Point3d p32 = pl2.GetPointAtDist(alt2);
+                double dist2 = 0 + length2 * (it * 1.0f / NUM);
+                if (dist2 > length2) dist2 = length2;
+                Point3d p32 = pl2.GetPointAtDist(dist2);
                 
                 point2[it, 0] = p32.X;
                 point2[it, 1] = p32.Y;
@@ -656,13 +654,13 @@ namespace DamStability.Loads
                 //声明线1 2
                 Point3d p3 = new Point3d (point1[it, 0], point1[it, 1], 0);
                 Point3d p4 = new Point3d(point2[it, 0], point2[it, 1], 0);
-                Line le3 = new Line(p3, p4);
+                Line rung = new Line(p3, p4);
                 for (int it2 = 0; it2 < NUM + 1; it2++)
                 {
                     //计算线必须 要有新的插值
-                    double alt3 = 0 + le3.Length * AC_NUM_ed * (1 - Math.Pow(AC_NUM_fd, (it2 * 1.0f))) / (1 - AC_NUM_fd);
-                    if (alt3 > le3.Length) alt3 = le3.Length;
-                    Point3d p33 = le3.GetPointAtDist(alt3);
+                    double dist3 = 0 + rung.Length * firstCell * (1 - Math.Pow(growth, (it2 * 1.0f))) / (1 - growth);
+                    if (dist3 > rung.Length) dist3 = rung.Length;
+                    Point3d p33 = rung.GetPointAtDist(dist3);
                     point3[it,it2, 0] = p33.X;
                     point3[it,it2, 1] = p33.Y;
 
@@ -675,13 +673,13 @@ namespace DamStability.Loads
             {
                 for(int de=0;de <NUM;de++)
                 {
-                    Polyline plh = new Polyline();
-                    plh.AddVertexAt(0, new Point2d(point3[de2, de, 0], point3[de2, de, 1]), 0, 0, 0);
-                    plh.AddVertexAt(1, new Point2d(point3[de2, de + 1, 0], point3[de2, de + 1, 1]), 0, 0, 0);
-                    plh.AddVertexAt(2, new Point2d(point3[de2 + 1, de + 1, 0], point3[de2 + 1, de + 1, 1]), 0, 0, 0);
-                    plh.AddVertexAt(3, new Point2d(point3[de2 + 1, de, 0], point3[de2 + 1, de, 1]), 0, 0, 0);
-                    plh.Closed = true;
-                    ToModelSpace(plh);
+                    Polyline cell = new Polyline();
+                    cell.AddVertexAt(0, new Point2d(point3[de2, de, 0], point3[de2, de, 1]), 0, 0, 0);
+                    cell.AddVertexAt(1, new Point2d(point3[de2, de + 1, 0], point3[de2, de + 1, 1]), 0, 0, 0);
+                    cell.AddVertexAt(2, new Point2d(point3[de2 + 1, de + 1, 0], point3[de2 + 1, de + 1, 1]), 0, 0, 0);
+                    cell.AddVertexAt(3, new Point2d(point3[de2 + 1, de, 0], point3[de2 + 1, de, 1]), 0, 0, 0);
+                    cell.Closed = true;
+                    ToModelSpace(cell);
 
                 }
             }
@@ -695,45 +693,45 @@ namespace DamStability.Loads
             // element. Each element row lists 1-based node numbers and ends with the color index
             // as its last field.
             using StreamReader streamRd = File.OpenText("C:\\CYDAREL\\mesh.txt");
-            //姓名(节点坐标)
+            //节点坐标
             string s0 = streamRd.ReadLine();
-            int siin = int.Parse(s0);
-                double[,] name =new double[siin,2];
-            for (int i = 0; i < siin; i++)
+            int nodeCount = int.Parse(s0);
+                double[,] nodes =new double[nodeCount,2];
+            for (int i = 0; i < nodeCount; i++)
             {
                 string s1 = streamRd.ReadLine();
                 //利用逗号 分离字符串
                 string[] s = s1.Split(',');
                     for (int j = 0; j < 2; j++)
-                        name[i, j] = double.Parse(s[j]);
+                        nodes[i, j] = double.Parse(s[j]);
 
             
             }
             string s2 = streamRd.ReadLine();
-            int jinshu2 = int.Parse(s2);
-            for (int i2 = 0; i2 < jinshu2; i2++)
+            int elementCount = int.Parse(s2);
+            for (int i2 = 0; i2 < elementCount; i2++)
             { 
             string s1 = streamRd.ReadLine();
             //利用逗号 分离字符串
             string[] s = s1.Split(',');
-            int s3 = s.Length;
+            int fieldCount = s.Length;
                 Polyline pl1 = new Polyline();
                 // Every field except the last is a node number. The -1 converts it to the 0-based
                 // row of the node array, so a number of 0 or above the node count throws.
-                for (int i = 0; i < s3 - 1; i++)
+                for (int i = 0; i < fieldCount - 1; i++)
                 {
-                    int abc = int.Parse(s[i])-1;
-                    pl1.AddVertexAt(i, new Point2d(name[abc, 0], name[abc, 1]), 0, 0, 0);
+                    int node = int.Parse(s[i])-1;
+                    pl1.AddVertexAt(i, new Point2d(nodes[node, 0], nodes[node, 1]), 0, 0, 0);
                   
                 }
                 pl1.Closed = true;
-                pl1.ColorIndex= int.Parse(s[s3-1]);
+                pl1.ColorIndex= int.Parse(s[fieldCount-1]);
                 ToModelSpace(pl1);
             }
         }
 
             [CommandMethod("PPA")]
-        public void scpl_OUT()
+        public void ExportPolygonCommand()
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Editor ed = doc.Editor;
@@ -800,28 +798,26 @@ namespace DamStability.Loads
         public void TraceBoundary_plaxis()
         {
             Document mdiActiveDoc = Application.DocumentManager.MdiActiveDocument;
-            Database db = mdiActiveDoc.Database;
             Editor ed = mdiActiveDoc.Editor;
 
             PromptPointResult res = ed.GetPoint("\nSelect internal point: ");
             if (res.Status != PromptStatus.OK)
                 return;
-            DBObjectCollection cltObj = ed.TraceBoundary(res.Value, true);
-            if (cltObj.Count > 0)
+            DBObjectCollection boundaries = ed.TraceBoundary(res.Value, true);
+            if (boundaries.Count > 0)
             {
                 Transaction trans = mdiActiveDoc.TransactionManager.StartTransaction();
                 using (trans)
                 {
-                    BlockTable Bt = trans.GetObject(mdiActiveDoc.Database.BlockTableId, OpenMode.ForRead) as BlockTable;
-                    BlockTableRecord Btr = trans.GetObject(Bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
+                    BlockTable bt = trans.GetObject(mdiActiveDoc.Database.BlockTableId, OpenMode.ForRead) as BlockTable;
+                    BlockTableRecord btr = trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
 
-                    ObjectIdCollection objIds = new ObjectIdCollection();
-                    foreach (DBObject obj in cltObj)
+                    foreach (DBObject obj in boundaries)
                     {
                         Polyline pl = obj as Polyline;
                         if (pl != null)
                         {
-                            pl.ColorIndex = _index;
+                            pl.ColorIndex = _colorIndex;
                             
                                 ed.WriteMessage("_polygon ");
                                 for (int i = 0; i < pl.NumberOfVertices; i++)
@@ -832,11 +828,11 @@ namespace DamStability.Loads
 
                             pl.LineWeight = LineWeight.LineWeight050;
 
-                            objIds.Add(Btr.AppendEntity(pl));
+                            btr.AppendEntity(pl);
                             trans.AddNewlyCreatedDBObject(pl, true);
                         }
                     }
-                    _index = _index % 255 + 1;
+                    _colorIndex = _colorIndex % 255 + 1;
                     trans.Commit();
                 }
             }
@@ -845,22 +841,22 @@ namespace DamStability.Loads
         /// 输出点坐标
         /// </summary>
         [CommandMethod("plpoint")]
-        static public void ExportCoordinatePoints()
+        static public void DrawCoordinatePoints()
         {
             using StreamReader streamRd = File.OpenText("C:\\Users\\cydarel\\Desktop\\1202\\EB2D\\coordinate.txt");
             string s0 = streamRd.ReadLine();
-            int siin = int.Parse(s0);
-            double[,] name = new double[siin, 2];
-            for (int i = 0; i < siin; i++)
+            int pointCount = int.Parse(s0);
+            double[,] points = new double[pointCount, 2];
+            for (int i = 0; i < pointCount; i++)
             {
                 string s1 = streamRd.ReadLine();
                 //利用逗号 分离字符串
                 string[] s = s1.Split(',');
                 for (int j = 0; j < 2; j++)
-                    name[i, j] = double.Parse(s[j]);
-                double index2 = i+1;
-                ToModelSpace(DBPoint(new Point3d(name[i, 0], name[i, 1], 0)));
-                ToModelSpace(DBText(new Point3d(name[i, 0], name[i, 1], 0), index2.ToString(), 1));
+                    points[i, j] = double.Parse(s[j]);
+                double number = i+1;
+                ToModelSpace(DBPoint(new Point3d(points[i, 0], points[i, 1], 0)));
+                ToModelSpace(DBText(new Point3d(points[i, 0], points[i, 1], 0), number.ToString(), 1));
             }
         }
 
@@ -882,7 +878,7 @@ namespace DamStability.Loads
             Entity ent = null;
             PromptSelectionResult res;
             res = ed.GetSelection();
-            Polyline acPoly11 = new Polyline();//选择查看一下 图框线id
+            Polyline frame = new Polyline();//选择查看一下 图框线id
             double[] extentsxy;
             if (res.Status == PromptStatus.OK)
             {
@@ -895,21 +891,21 @@ namespace DamStability.Loads
                         // Only polylines on the PLDYWK layer are taken as sheet frames. Each frame
                         // is plotted separately, and a failure on one frame is reported without
                         // stopping the others.
-                        if (ent.GetType() == acPoly11.GetType())
+                        if (ent.GetType() == frame.GetType())
                         {
                             if (ent.Layer.ToString() == "PLDYWK")
                             {
                                 
-                                acPoly11 = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
+                                frame = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                                 extentsxy = new double[4];
 
                                // Vertices 0 and 2 are taken as opposite corners of the plot
                                // window. This holds for the four-vertex rectangle CRTK draws on
                                // this layer, from the base point to base +(105, 148.5).
-                               extentsxy[0] = acPoly11.GetPoint2dAt(0).X ;
-                                extentsxy[1] = acPoly11.GetPoint2dAt(0).Y ;
-                                extentsxy[2] = acPoly11.GetPoint2dAt(2).X;
-                                extentsxy[3] = acPoly11.GetPoint2dAt(2).Y;;
+                               extentsxy[0] = frame.GetPoint2dAt(0).X ;
+                                extentsxy[1] = frame.GetPoint2dAt(0).Y ;
+                                extentsxy[2] = frame.GetPoint2dAt(2).X;
+                                extentsxy[3] = frame.GetPoint2dAt(2).Y;
                                 try
                                 {
                                     SimplePlot(extentsxy);
@@ -1089,16 +1085,15 @@ namespace DamStability.Loads
         public void DrawTitleBlock()
         {
             Database db = HostApplicationServices.WorkingDatabase;
-            Document doc = Application.DocumentManager.MdiActiveDocument;
 
-            ObjectId txt_map = AddLayer("JSSTK", 3, db);
-            SetCurrentLayerById(txt_map, db);
+            ObjectId layerId = AddLayer("JSSTK", 3, db);
+            SetCurrentLayerById(layerId, db);
             Point2d p2 = ReadPoint2d();
 
             
             // Each row is one line of the title block as x1, y1, x2, y2 offsets from the picked
             // point, in drawing units.
-            double[,] line_stk = new double[12, 4] {{100, 143.5, 100, 5},
+            double[,] frameLines = new double[12, 4] {{100, 143.5, 100, 5},
 { 100,   5,   5  ,  5},
 { 5 ,143.5, 100,143.5},
 { 5  , 5,     5   ,143.5},
@@ -1112,60 +1107,54 @@ namespace DamStability.Loads
 {5, 10, 100, 10}};
             for (int i = 0; i < 12;i++)
             {
-                Point3d a = new Point3d(p2.X + line_stk[i, 0], p2.Y + line_stk[i, 1], 0);
-                Point3d b = new Point3d(p2.X + line_stk[i, 2], p2.Y + line_stk[i, 3], 0);
+                Point3d a = new Point3d(p2.X + frameLines[i, 0], p2.Y + frameLines[i, 1], 0);
+                Point3d b = new Point3d(p2.X + frameLines[i, 2], p2.Y + frameLines[i, 3], 0);
                 ToModelSpace(Line(a,b)); 
             }
-            string aamm = "9.3274750850077,69.3133919449388,2、计算过程;54.7457730657885,139.856138823064,计算项目;7.24577306578855,139.856138823064,工程名称;9.32747508500758,133.56884897086,1、计算简图;55.9872464627871,6.36159584898502,说    明;8.48724646278707,6.37250990082677,日    期";
-            string aa = aamm;
+            string labels = "9.3274750850077,69.3133919449388,2、计算过程;54.7457730657885,139.856138823064,计算项目;7.24577306578855,139.856138823064,工程名称;9.32747508500758,133.56884897086,1、计算简图;55.9872464627871,6.36159584898502,说    明;8.48724646278707,6.37250990082677,日    期";
             // Six entries separated by ';', each holding x offset, y offset and label text
             // separated by ','. The loop count must match the number of entries.
-            string[] aaa = aa.Split(';');
+            string[] entries = labels.Split(';');
            
            
             for (int i = 0; i < 6; i++)
             {
-                string bb = aaa[i];
-                string[] bbb = bb.Split(',');
-                Point3d abc = new Point3d(p2.X + double.Parse(bbb[0]), p2.Y + double.Parse(bbb[1]), 0);
-                string cc = bbb[2];
+                string[] fields = entries[i].Split(',');
+                Point3d position = new Point3d(p2.X + double.Parse(fields[0]), p2.Y + double.Parse(fields[1]), 0);
 
-                ToModelSpace(DBText(abc, cc, 2));
+                ToModelSpace(DBText(position, fields[2], 2));
             }
-            Point3d jp = new Point3d(p2.X + 83.75, p2.Y + 7.5, 0);
+            Point3d casePoint = new Point3d(p2.X + 83.75, p2.Y + 7.5, 0);
             // Placeholder texts go on the TKBT1 and TKBT2 layers so the XGBT1 and XGBT2 commands
             // can find and replace them by layer.
-            string jp0 = "XXXXXX工况";
-            ToModelSpace(DBTextMid(jp, jp0, 2));
-            Point3d dd = new Point3d(p2.X + 36.25, p2.Y + 7.5, 0);
+            ToModelSpace(DBTextMid(casePoint, "XXXXXX工况", 2));
+            Point3d datePoint = new Point3d(p2.X + 36.25, p2.Y + 7.5, 0);
             //获取当前系统日期
             string strDate = System.DateTime.Now.ToString("yyyy-MM-dd");
-            ToModelSpace(DBTextMid(dd, strDate, 2));
+            ToModelSpace(DBTextMid(datePoint, strDate, 2));
 
             ObjectId tkbt1 = AddLayer("TKBT1", 3, db);
             SetCurrentLayerById(tkbt1, db);
-            Point3d b3= new Point3d(p2.X + 36.25, p2.Y + 141, 0);
-            string b3b3 ="XXXXXX工程";
-            ToModelSpace(DBTextMid(b3, b3b3 , 2));
+            Point3d projectPoint= new Point3d(p2.X + 36.25, p2.Y + 141, 0);
+            ToModelSpace(DBTextMid(projectPoint, "XXXXXX工程", 2));
             ObjectId tkbt2 = AddLayer("TKBT2", 3, db);
             SetCurrentLayerById(tkbt2, db);
-            Point3d c3 = new Point3d(p2.X + 83.75, p2.Y + 141, 0);
-            string c3c3 = "XXXXXX分析";
-            ToModelSpace(DBTextMid(c3, c3c3, 2));
+            Point3d analysisPoint = new Point3d(p2.X + 83.75, p2.Y + 141, 0);
+            ToModelSpace(DBTextMid(analysisPoint, "XXXXXX分析", 2));
           
-            ObjectId Plotd = AddLayer("PLDYWK", 6, db);
-            SetCurrentLayerById(Plotd, db);
+            ObjectId frameLayer = AddLayer("PLDYWK", 6, db);
+            SetCurrentLayerById(frameLayer, db);
             // The outer frame goes on the PLDYWK layer with vertex 0 at the base point and vertex
             // 2 at the opposite corner. That is the window SPLOT reads from it.
-            Polyline jppd = new Polyline();
-            jppd.AddVertexAt(0, new Point2d (p2.X + 0, p2.Y + 0), 0, 0, 0);
-            jppd.AddVertexAt(1, new Point2d(p2.X + 105, p2.Y + 0 ), 0, 0, 0);
-            jppd.AddVertexAt(2, new Point2d(p2.X + 105, p2.Y + 148.5), 0, 0, 0);
-            jppd.AddVertexAt(3, new Point2d(p2.X + 0, p2.Y + 148.5), 0, 0, 0);
-            jppd.Closed = true;
-            ToModelSpace(jppd);
-            LayerTableRecord l2 = GetLayer("0", db);
-            SetCurrentLayer(l2, db); 
+            Polyline frame = new Polyline();
+            frame.AddVertexAt(0, new Point2d (p2.X + 0, p2.Y + 0), 0, 0, 0);
+            frame.AddVertexAt(1, new Point2d(p2.X + 105, p2.Y + 0 ), 0, 0, 0);
+            frame.AddVertexAt(2, new Point2d(p2.X + 105, p2.Y + 148.5), 0, 0, 0);
+            frame.AddVertexAt(3, new Point2d(p2.X + 0, p2.Y + 148.5), 0, 0, 0);
+            frame.Closed = true;
+            ToModelSpace(frame);
+            LayerTableRecord layer = GetLayer("0", db);
+            SetCurrentLayer(layer, db); 
 
 
         }
@@ -1176,7 +1165,7 @@ namespace DamStability.Loads
             
         }
         [CommandMethod("XGBT1")]
-        public void XIUGAITUKUANGMINGZI1()
+        public void ReplaceTitle1()
         {
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
@@ -1184,7 +1173,7 @@ namespace DamStability.Loads
             Entity ent = null;
             PromptSelectionResult res;
             res = ed.GetSelection();
-            DBText acTe1 = new DBText();
+            DBText title = new DBText();
             if (acText != null)
             {
                 if (res.Status == PromptStatus.OK)
@@ -1195,14 +1184,14 @@ namespace DamStability.Loads
                         foreach (ObjectId id in curSelSet.GetObjectIds())
                         {
                             ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
-                            if (ent.GetType() == acTe1.GetType())
+                            if (ent.GetType() == title.GetType())
                             {
                                 // Every selected single-line text on TKBT1 gets the picked text's
                                 // string, so a selection can update several sheets at once.
                                 if (ent.Layer.ToString() == "TKBT1")
                                 {
-                                    acTe1 = trans.GetObject(id, OpenMode.ForWrite, true) as DBText;
-                                    acTe1.TextString = acText.TextString;
+                                    title = trans.GetObject(id, OpenMode.ForWrite, true) as DBText;
+                                    title.TextString = acText.TextString;
                                 }
                             }
 
@@ -1216,7 +1205,7 @@ namespace DamStability.Loads
         }
 
         [CommandMethod("XGBT2")]
-        public void XIUGAITUKUANGMINGZI2()
+        public void ReplaceTitle2()
         {
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
@@ -1224,7 +1213,7 @@ namespace DamStability.Loads
             Entity ent = null;
             PromptSelectionResult res;
             res = ed.GetSelection();
-            DBText acTe1 = new DBText();
+            DBText title = new DBText();
             if (acText != null)
             {
                 if (res.Status == PromptStatus.OK)
@@ -1235,13 +1224,13 @@ namespace DamStability.Loads
                         foreach (ObjectId id in curSelSet.GetObjectIds())
                         {
                             ent = trans.GetObject(id, OpenMode.ForRead, true) as Entity;
-                            if (ent.GetType() == acTe1.GetType())
+                            if (ent.GetType() == title.GetType())
                             {
                                 // Same replacement as XGBT1, limited to texts on the TKBT2 layer.
                                 if (ent.Layer.ToString() == "TKBT2")
                                 {
-                                    acTe1 = trans.GetObject(id, OpenMode.ForWrite, true) as DBText;
-                                    acTe1.TextString = acText.TextString;
+                                    title = trans.GetObject(id, OpenMode.ForWrite, true) as DBText;
+                                    title.TextString = acText.TextString;
                                 }
                             }
 
@@ -1284,7 +1273,7 @@ namespace DamStability.Loads
             return obj;
         }
         [CommandMethod("QQ")]
-        public void ImportTextLabel()
+        public void CreateLoadRegion()
         {
             Database db = HostApplicationServices.WorkingDatabase;
             DBText acText = PickLoadText();
@@ -1293,29 +1282,29 @@ namespace DamStability.Loads
             {
                 try
                 {
-                    string textss = acText.TextString;
-                    string[] tstr;
+                    string text = acText.TextString;
+                    string[] fields;
                     // The picked text must read "remark,layer,width,unit weight". Fewer than four
                     // comma-separated fields throws, and the catch reports a format error.
-                    tstr = textss.Split(',');
+                    fields = text.Split(',');
 
                     // Known layer names get fixed colors, and any other name falls back to color
                     // 1. The layer is created with that color only when it does not exist yet.
-                    short ys;
-                    ys = 1;
-                    if (tstr[1] == "W") ys = 1;
-                    if (tstr[1] == "G1") ys = 1;
-                    if (tstr[1] == "G2") ys = 4;
-                    if (tstr[1] == "U1") ys = 2;
-                    if (tstr[1] == "U2") ys = 2;
-                    if (tstr[1] == "U3") ys = 2;
-                    if (tstr[1] == "H") ys = 3;
-                    if (tstr[1] == "VL") ys = 1;
-                    if (tstr[1] == "U") ys = 2;
-                    if (tstr[1] == "HL") ys = 3;
-                    ObjectId wod_map = AddLayer(tstr[1], ys, db);
-                    SetCurrentLayerById(wod_map, db);
-                    CreateRegionFromBoundary(tstr[0], tstr[2], tstr[3]);
+                    short color;
+                    color = 1;
+                    if (fields[1] == "W") color = 1;
+                    if (fields[1] == "G1") color = 1;
+                    if (fields[1] == "G2") color = 4;
+                    if (fields[1] == "U1") color = 2;
+                    if (fields[1] == "U2") color = 2;
+                    if (fields[1] == "U3") color = 2;
+                    if (fields[1] == "H") color = 3;
+                    if (fields[1] == "VL") color = 1;
+                    if (fields[1] == "U") color = 2;
+                    if (fields[1] == "HL") color = 3;
+                    ObjectId layerId = AddLayer(fields[1], color, db);
+                    SetCurrentLayerById(layerId, db);
+                    CreateRegionFromBoundary(fields[0], fields[2], fields[3]);
                 }
                 catch
                 {
@@ -1347,8 +1336,8 @@ namespace DamStability.Loads
                 }
                 else
                 {
-                    LayerTableRecord l1 = GetLayer(layerName, db);
-                    SetCurrentLayer(l1, db);
+                    LayerTableRecord layer = GetLayer(layerName, db);
+                    SetCurrentLayer(layer, db);
                 }
                 tr.Commit();
 
@@ -1431,36 +1420,36 @@ namespace DamStability.Loads
             }
             return obj;
         }
-        public static void CreateRegionFromBoundary(string s0, string s1,string s2)
+        public static void CreateRegionFromBoundary(string remark, string width,string density)
         {
             Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-            Database db = doc.Database; Editor ed = doc.Editor;
-            DBObjectCollection myCol = new DBObjectCollection();
+            Editor ed = doc.Editor;
+            DBObjectCollection curves = new DBObjectCollection();
 
             PromptPointResult res = ed.GetPoint("\nSelect internal point: ");
             if (res.Status != PromptStatus.OK)
                 return ;
 
             // The traced curves are appended and then erased right away. The in-memory objects in
-            // myCol still serve as region input after the commit, so no boundary is left behind in
+            // curves still serve as region input after the commit, so no boundary is left behind in
             // the drawing.
-            DBObjectCollection cltObj = ed.TraceBoundary(res.Value, true);
-            if (cltObj.Count > 0)
+            DBObjectCollection boundaries = ed.TraceBoundary(res.Value, true);
+            if (boundaries.Count > 0)
             {
                 Transaction trans = doc.TransactionManager.StartTransaction();
                 using (trans)
                 {
-                    BlockTable Bt = trans.GetObject(doc.Database.BlockTableId, OpenMode.ForRead) as BlockTable;
-                    BlockTableRecord Btr = trans.GetObject(Bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
+                    BlockTable bt = trans.GetObject(doc.Database.BlockTableId, OpenMode.ForRead) as BlockTable;
+                    BlockTableRecord btr = trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
 
                     ObjectIdCollection objIds = new ObjectIdCollection();
-                    foreach (DBObject obj in cltObj)
+                    foreach (DBObject obj in boundaries)
                     {
                         Entity ent = obj as Entity;
                         if (ent != null)
                         {
-                            myCol.Add(ent);
-                            objIds.Add(Btr.AppendEntity(ent));
+                            curves.Add(ent);
+                            objIds.Add(btr.AppendEntity(ent));
                             trans.AddNewlyCreatedDBObject(ent, true);
                         }
                     }
@@ -1476,7 +1465,7 @@ namespace DamStability.Loads
             // this catch turns into an alert.
             try
             {
-                AddRegionCentroidLabel(myCol, s0,s1,s2);
+                AddRegionCentroidLabel(curves, remark,width,density);
             }
             catch
             {
@@ -1502,16 +1491,16 @@ namespace DamStability.Loads
                 trans.Commit();
             }
         }
-        public static void AddRegionCentroidLabel(DBObjectCollection EntityCollection, string s0, string s1,string s2)
+        public static void AddRegionCentroidLabel(DBObjectCollection curves, string remark, string width,string density)
         {
             Database db = Application.DocumentManager.MdiActiveDocument.Database;
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
                 BlockTable bt = trans.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable;
                 BlockTableRecord btr = trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
-                Region Reg = new Region();
-                if (EntityCollection != null)
-                    Reg = Region(EntityCollection);
+                Region region = new Region();
+                if (curves != null)
+                    region = Region(curves);
                
 
                 //创建面域形心对象
@@ -1520,13 +1509,13 @@ namespace DamStability.Loads
                 Vector3d anotherAxisVector = Vector3d.YAxis;
                 // Region area properties need a plane origin and two axes. World origin with X and
                 // Y gives the centroid in world XY.
-                Point2d cent = Reg.AreaProperties(ref originPoint, ref xAxisVector, ref anotherAxisVector).Centroid;//取得面域形心
+                Point2d cent = region.AreaProperties(ref originPoint, ref xAxisVector, ref anotherAxisVector).Centroid;//取得面域形心
                 //在形心处标注面域面积
                
-                 string xx= s0+","+Reg.Area.ToString("F3")+","+s1+","+s2;
-               ToModelSpace(DBText(new Point3d (cent.X, cent.Y, 0), xx, 1));
-                btr.AppendEntity(Reg);//向模型空间添加面
-                trans.AddNewlyCreatedDBObject(Reg, true);
+                 string label= remark+","+region.Area.ToString("F3")+","+width+","+density;
+               ToModelSpace(DBText(new Point3d (cent.X, cent.Y, 0), label, 1));
+                btr.AppendEntity(region);//向模型空间添加面
+                trans.AddNewlyCreatedDBObject(region, true);
                 trans.Commit();
             }
         }
@@ -1604,7 +1593,6 @@ namespace DamStability.Loads
         /// <returns></returns>
         public static Point2d ReadPoint2d()
         {
-            Database db = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
             Editor ed = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor;
             //比较好的办法是自己定义一个point2d类型的点出来
             PromptPointOptions ppo = new PromptPointOptions("\n指定一个点");
@@ -1630,40 +1618,38 @@ namespace DamStability.Loads
         /// Draws an NX × NY grid of 10 × 3 cells downward from the picked point, with one centered
         /// text per cell. ss is indexed [column, row] and must be at least NX × NY.
         /// </summary>
-        public static void table(int NX, int NY, string[,] ss)
+        public static void table(int NX, int NY, string[,] cells)
         {
             Database db = HostApplicationServices.WorkingDatabase;
-            Editor ed = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor;
-            Document doc = Application.DocumentManager.MdiActiveDocument;
-            LayerTableRecord l2 = GetLayer("0", db);
-            SetCurrentLayer(l2, db); 
+            LayerTableRecord layer = GetLayer("0", db);
+            SetCurrentLayer(layer, db); 
             Point2d p2 = ReadPoint2d();
             double x = p2.X;
             double y = p2.Y;
-            double[,] point_11 = new double[NY+1, 4];
-            double[,] point_22 = new double[NX+1, 4];
-            double[, ,] point_33 = new double[NY,NX, 2];
+            double[,] rowLines = new double[NY+1, 4];
+            double[,] columnLines = new double[NX+1, 4];
+            double[, ,] cellCenters = new double[NY,NX, 2];
 
             for (int i = 0; i < NY + 1; i++)
             {
-                point_11[i, 0] = x;
-                point_11[i, 1] = y+i* -3;
-                point_11[i, 2] = x+NX*10;
-                point_11[i, 3] = y + i * -3;
-                Point3d start = new Point3d(point_11[i, 0], point_11[i, 1], 0);
-                Point3d end = new Point3d(point_11[i, 2], point_11[i, 3], 0);
+                rowLines[i, 0] = x;
+                rowLines[i, 1] = y+i* -3;
+                rowLines[i, 2] = x+NX*10;
+                rowLines[i, 3] = y + i * -3;
+                Point3d start = new Point3d(rowLines[i, 0], rowLines[i, 1], 0);
+                Point3d end = new Point3d(rowLines[i, 2], rowLines[i, 3], 0);
                 Line ln = new Line (start, end);
                 ToModelSpace(ln);
             }
             for (int i = 0; i < NX+1; i++)
             {
-                point_22[i, 0] = x+i*10;
-                point_22[i, 1] = y;
-                point_22[i, 2] = x + i*10;
-                point_22[i, 3] = y+NY * -3;
+                columnLines[i, 0] = x+i*10;
+                columnLines[i, 1] = y;
+                columnLines[i, 2] = x + i*10;
+                columnLines[i, 3] = y+NY * -3;
                 
-                Point3d start = new Point3d(point_22[i, 0], point_22[i, 1], 0);
-                Point3d end = new Point3d(point_22[i, 2], point_22[i, 3], 0);
+                Point3d start = new Point3d(columnLines[i, 0], columnLines[i, 1], 0);
+                Point3d end = new Point3d(columnLines[i, 2], columnLines[i, 3], 0);
                 Line ln = new Line(start, end);
                 ToModelSpace(ln);
             }
@@ -1671,11 +1657,11 @@ namespace DamStability.Loads
             {
                 for (int j = 0; j < NX; j++)
                 {
-                    point_33[i, j, 0] = x+5+10*j;
-                    point_33[i, j, 1] = y-1.5- i * 3;
-                    Point3d bx = new Point3d(point_33[i, j, 0], point_33[i, j, 1], 0);
-                    string s0 = ss[j, i];
-                    ToModelSpace(DBTextMid(bx, s0, 1));
+                    cellCenters[i, j, 0] = x+5+10*j;
+                    cellCenters[i, j, 1] = y-1.5- i * 3;
+                    Point3d center = new Point3d(cellCenters[i, j, 0], cellCenters[i, j, 1], 0);
+                    string text = cells[j, i];
+                    ToModelSpace(DBTextMid(center, text, 1));
                 }
             }
         }
@@ -1683,40 +1669,38 @@ namespace DamStability.Loads
         /// Same grid as table but with 20-unit-wide columns and text centered at 10 units into each
         /// cell.
         /// </summary>
-        public static void table_bq(int NX, int NY, string[,] ss)
+        public static void table_bq(int NX, int NY, string[,] cells)
         {
             Database db = HostApplicationServices.WorkingDatabase;
-            Editor ed = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor;
-            Document doc = Application.DocumentManager.MdiActiveDocument;
-            LayerTableRecord l2 = GetLayer("0", db);
-            SetCurrentLayer(l2, db); 
+            LayerTableRecord layer = GetLayer("0", db);
+            SetCurrentLayer(layer, db); 
             Point2d p2 = ReadPoint2d();
             double x = p2.X;
             double y = p2.Y;
-            double[,] point_11 = new double[NY + 1, 4];
-            double[,] point_22 = new double[NX + 1, 4];
-            double[,,] point_33 = new double[NY, NX, 2];
+            double[,] rowLines = new double[NY + 1, 4];
+            double[,] columnLines = new double[NX + 1, 4];
+            double[,,] cellCenters = new double[NY, NX, 2];
 
             for (int i = 0; i < NY + 1; i++)
             {
-                point_11[i, 0] = x;
-                point_11[i, 1] = y + i * -3;
-                point_11[i, 2] = x + NX * 20;
-                point_11[i, 3] = y + i * -3;
-                Point3d start = new Point3d(point_11[i, 0], point_11[i, 1], 0);
-                Point3d end = new Point3d(point_11[i, 2], point_11[i, 3], 0);
+                rowLines[i, 0] = x;
+                rowLines[i, 1] = y + i * -3;
+                rowLines[i, 2] = x + NX * 20;
+                rowLines[i, 3] = y + i * -3;
+                Point3d start = new Point3d(rowLines[i, 0], rowLines[i, 1], 0);
+                Point3d end = new Point3d(rowLines[i, 2], rowLines[i, 3], 0);
                 Line ln = new Line(start, end);
                 ToModelSpace(ln);
             }
             for (int i = 0; i < NX + 1; i++)
             {
-                point_22[i, 0] = x + i * 20;
-                point_22[i, 1] = y;
-                point_22[i, 2] = x + i * 20;
-                point_22[i, 3] = y - NY * 3;
+                columnLines[i, 0] = x + i * 20;
+                columnLines[i, 1] = y;
+                columnLines[i, 2] = x + i * 20;
+                columnLines[i, 3] = y - NY * 3;
 
-                Point3d start = new Point3d(point_22[i, 0], point_22[i, 1], 0);
-                Point3d end = new Point3d(point_22[i, 2], point_22[i, 3], 0);
+                Point3d start = new Point3d(columnLines[i, 0], columnLines[i, 1], 0);
+                Point3d end = new Point3d(columnLines[i, 2], columnLines[i, 3], 0);
                 Line ln = new Line(start, end);
                 ToModelSpace(ln);
             }
@@ -1724,29 +1708,29 @@ namespace DamStability.Loads
             {
                 for (int j = 0; j < NX; j++)
                 {
-                    point_33[i, j, 0] = x+10 + 20 * j;
-                    point_33[i, j, 1] = y -1.5- i * 3;
-                    Point3d bx = new Point3d(point_33[i, j, 0], point_33[i, j, 1], 0);
-                    string s0 = ss[j, i];
-                    ToModelSpace(DBTextMid(bx, s0, 1));
+                    cellCenters[i, j, 0] = x+10 + 20 * j;
+                    cellCenters[i, j, 1] = y -1.5- i * 3;
+                    Point3d center = new Point3d(cellCenters[i, j, 0], cellCenters[i, j, 1], 0);
+                    string text = cells[j, i];
+                    ToModelSpace(DBTextMid(center, text, 1));
                 }
             }
         }
 
         [CommandMethod("Y1")]
-        public void DrawPerpendicularLeft()
+        public void DrawPerpendicularRight()
         {
-            Point2d p2 = ReadPoint2d();
-            Point2d p2n = ReadPoint2d();
+            Point2d start = ReadPoint2d();
+            Point2d corner = ReadPoint2d();
             // Unit direction from the first pick to the second. Equal picks give a zero length and
             // NaN coordinates.
-            double uiorx = (p2n.X - (p2.X)) / Math.Sqrt((p2n.X - p2.X) * (p2n.X - p2.X) + (p2n.Y - p2.Y) * (p2n.Y - p2.Y));
-            double uiory = (p2n.Y - (p2.Y)) / Math.Sqrt((p2n.X - p2.X) * (p2n.X - p2.X) + (p2n.Y - p2.Y) * (p2n.Y - p2.Y));
-            double longth = Math.Sqrt((p2n.X - p2.X) * (p2n.X - p2.X) + (p2n.Y - p2.Y) * (p2n.Y - p2.Y));
+            double ux = (corner.X - (start.X)) / Math.Sqrt((corner.X - start.X) * (corner.X - start.X) + (corner.Y - start.Y) * (corner.Y - start.Y));
+            double uy = (corner.Y - (start.Y)) / Math.Sqrt((corner.X - start.X) * (corner.X - start.X) + (corner.Y - start.Y) * (corner.Y - start.Y));
+            double length = Math.Sqrt((corner.X - start.X) * (corner.X - start.X) + (corner.Y - start.Y) * (corner.Y - start.Y));
             // (ux, uy) turned to (uy, -ux) is a clockwise quarter turn. The new segment starts at
             // the second pick with the same length. Example: picks (0,0) and (1,0) draw from (1,0)
             // to (1,-1).
-            Point2d p2n1 = new Point2d(uiory * longth + p2n.X, -uiorx * longth + p2n.Y);
+            Point2d end = new Point2d(uy * length + corner.X, -ux * length + corner.Y);
             Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
             using (Transaction trans = db.TransactionManager.StartTransaction())
@@ -1755,24 +1739,24 @@ namespace DamStability.Loads
                 BlockTableRecord btr = trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
                 Polyline acPoly = new Polyline();
                
-                acPoly.AddVertexAt(0, p2n, 0, 0, 0);
-                acPoly.AddVertexAt(1, p2n1, 0, 0, 0);
+                acPoly.AddVertexAt(0, corner, 0, 0, 0);
+                acPoly.AddVertexAt(1, end, 0, 0, 0);
                 btr.AppendEntity(acPoly);
                 trans.AddNewlyCreatedDBObject(acPoly, true);
                 trans.Commit();
             }
         }
         [CommandMethod("Y2")]
-        public void DrawPerpendicularRight()
+        public void DrawPerpendicularLeft()
         {
-            Point2d p2 = ReadPoint2d();
-            Point2d p2n = ReadPoint2d();
-            double uiorx = (p2n.X - (p2.X)) / Math.Sqrt((p2n.X - p2.X) * (p2n.X - p2.X) + (p2n.Y - p2.Y) * (p2n.Y - p2.Y));
-            double uiory = (p2n.Y - (p2.Y)) / Math.Sqrt((p2n.X - p2.X) * (p2n.X - p2.X) + (p2n.Y - p2.Y) * (p2n.Y - p2.Y));
-            double longth = Math.Sqrt((p2n.X - p2.X) * (p2n.X - p2.X) + (p2n.Y - p2.Y) * (p2n.Y - p2.Y));
+            Point2d start = ReadPoint2d();
+            Point2d corner = ReadPoint2d();
+            double ux = (corner.X - (start.X)) / Math.Sqrt((corner.X - start.X) * (corner.X - start.X) + (corner.Y - start.Y) * (corner.Y - start.Y));
+            double uy = (corner.Y - (start.Y)) / Math.Sqrt((corner.X - start.X) * (corner.X - start.X) + (corner.Y - start.Y) * (corner.Y - start.Y));
+            double length = Math.Sqrt((corner.X - start.X) * (corner.X - start.X) + (corner.Y - start.Y) * (corner.Y - start.Y));
             // (-uy, ux) is a counterclockwise quarter turn. Example: picks (0,0) and (1,0) draw
             // from (1,0) to (1,1).
-            Point2d p2n1 = new Point2d(-uiory * longth + p2n.X, uiorx * longth + p2n.Y);
+            Point2d end = new Point2d(-uy * length + corner.X, ux * length + corner.Y);
             Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
             using (Transaction trans = db.TransactionManager.StartTransaction())
@@ -1781,8 +1765,8 @@ namespace DamStability.Loads
                 BlockTableRecord btr = trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
                 Polyline acPoly = new Polyline();
                
-                acPoly.AddVertexAt(0, p2n, 0, 0, 0);
-                acPoly.AddVertexAt(1, p2n1, 0, 0, 0);
+                acPoly.AddVertexAt(0, corner, 0, 0, 0);
+                acPoly.AddVertexAt(1, end, 0, 0, 0);
                 btr.AppendEntity(acPoly);
                 trans.AddNewlyCreatedDBObject(acPoly, true);
                 trans.Commit();
