@@ -53,7 +53,7 @@ namespace DamStability.Loads
                         // type.
                         if (ent.GetType() == text.GetType())
                         {
-                            if (ent.Layer.ToString() == "JJM")
+                            if (ent.Layer == "JJM")
                             {
                                 text = trans.GetObject(id, OpenMode.ForRead, true) as DBText;
                                 // Each text is comma-separated and parsed with double.Parse under
@@ -67,7 +67,7 @@ namespace DamStability.Loads
                         }
                         if (ent.GetType() == baseLine.GetType())
                         {
-                            if (ent.Layer.ToString() == "JJM")
+                            if (ent.Layer == "JJM")
                             {
                                 baseLine = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
                                 // Only the first two vertices are read. Any further vertices are
@@ -110,7 +110,7 @@ namespace DamStability.Loads
                         if (ent.GetType() == text.GetType())
                         {
                             text = trans.GetObject(id1, OpenMode.ForRead, true) as DBText;
-                            if (text.Layer.ToString() == "VL")
+                            if (text.Layer == "VL")
                             {
                                 var fields = text.TextString.Split(',');
                                 cells[0, row] = fields[0];
@@ -175,7 +175,7 @@ namespace DamStability.Loads
                         if (ent.GetType() == text.GetType())
                         {
                             text = trans.GetObject(id1, OpenMode.ForRead, true) as DBText;
-                            if (text.Layer.ToString() == "U")
+                            if (text.Layer == "U")
                             {
                                 var fields = text.TextString.Split(',');
                                 cells[0, row] = fields[0];
@@ -252,7 +252,7 @@ namespace DamStability.Loads
                         if (ent.GetType() == text.GetType())
                         {
                             text = trans.GetObject(id1, OpenMode.ForRead, true) as DBText;
-                            if (text.Layer.ToString() == "HL")
+                            if (text.Layer == "HL")
                             {
                                 var fields = text.TextString.Split(',');
                                 cells[0, row] = fields[0];
@@ -290,7 +290,7 @@ namespace DamStability.Loads
                             // Text on this layer carries its force and both moments already
                             // computed, in fields 1 to 3. It is added to the horizontal totals as
                             // is.
-                            if (text.Layer.ToString() == "DZHGXL")
+                            if (text.Layer == "DZHGXL")
                             {
                                 var fields = text.TextString.Split(',');
                                 cells[0, row] = fields[0];

@@ -193,7 +193,7 @@ namespace DamStability.Loads
                         {
                             // Text on JJM holds "k,N" separated by a comma; a missing second field
                             // or non-numeric text throws.
-                            if (entity.Layer.ToString() == "JJM")
+                            if (entity.Layer == "JJM")
                             {
                                 myText = (DBText)tran.GetObject(objectID, OpenMode.ForRead, true);
                                 fields = myText.TextString.Split(',');
@@ -205,7 +205,7 @@ namespace DamStability.Loads
                         // and miny.
                         if (entity.GetType() == myPolyline.GetType())
                         {
-                            if (entity.Layer.ToString() == "JJM")
+                            if (entity.Layer == "JJM")
                             {
                                 myPolyline = (Polyline)tran.GetObject(objectID, OpenMode.ForRead, true);
                                 Point3d getmax = myPolyline.GetPoint3dAt(0);      //寻找多段线顶点的最高点坐标
@@ -232,7 +232,7 @@ namespace DamStability.Loads
                         entity = (Entity)tran.GetObject(objectID, OpenMode.ForRead, true);
                         if (entity.GetType() == myText.GetType())
                         {
-                            if (entity.Layer.ToString() == "DZHGXL" && double.TryParse(((DBText)entity).TextString, out _))
+                            if (entity.Layer == "DZHGXL" && double.TryParse(((DBText)entity).TextString, out _))
                             {
                                 myText = (DBText)tran.GetObject(objectID, OpenMode.ForRead, true);
                                 // Each area label on layer DZHGXL becomes one strip; texts that are

@@ -81,7 +81,7 @@ namespace DamStability.Loads
 
                             polyline = (Polyline)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层必须加到里面
-                            if (polyline.Layer.ToString() == "HDM")
+                            if (polyline.Layer == "HDM")
                             {
                                 //滑面长、0、0
 
@@ -136,7 +136,7 @@ namespace DamStability.Loads
 
                             dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层必须加到里面
-                            if (dbtext.Layer.ToString() == "HDM")
+                            if (dbtext.Layer == "HDM")
                             {
                                 // The HDM text must hold at least six comma-separated values:
                                 // thickness, c and f for plane 1, then the same for plane 2. Fewer
@@ -176,7 +176,7 @@ namespace DamStability.Loads
                         {
                             dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
-                            if (dbtext.Layer.ToString() == "W")
+                            if (dbtext.Layer == "W")
                             {
                                 // k restarts at 1 in each group, so row numbers are per group. i
                                 // keeps running across all groups.
@@ -222,7 +222,7 @@ namespace DamStability.Loads
                         {
                             dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
-                            if (dbtext.Layer.ToString() == "G1")
+                            if (dbtext.Layer == "G1")
                             {
                                 k++;
                                 string str = dbtext.TextString;
@@ -259,7 +259,7 @@ namespace DamStability.Loads
                         {
                             dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
-                            if (dbtext.Layer.ToString() == "G2")
+                            if (dbtext.Layer == "G2")
                             {
                                 k++;
                                 string str = dbtext.TextString;
@@ -294,7 +294,7 @@ namespace DamStability.Loads
                         {
                             dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
-                            if (dbtext.Layer.ToString() == "U1")
+                            if (dbtext.Layer == "U1")
                             {
                                 k++;
                                 string str = dbtext.TextString;
@@ -329,7 +329,7 @@ namespace DamStability.Loads
                         {
                             dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
-                            if (dbtext.Layer.ToString() == "U2")
+                            if (dbtext.Layer == "U2")
                             {
                                 k++;
                                 string str = dbtext.TextString;
@@ -364,7 +364,7 @@ namespace DamStability.Loads
                         {
                             dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
-                            if (dbtext.Layer.ToString() == "U3")
+                            if (dbtext.Layer == "U3")
                             {
                                 k++;
                                 string str = dbtext.TextString;
@@ -399,7 +399,7 @@ namespace DamStability.Loads
                         {
                             dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
-                            if (dbtext.Layer.ToString() == "H")
+                            if (dbtext.Layer == "H")
                             {
                                 k++;
                                 string str = dbtext.TextString;
@@ -668,7 +668,7 @@ namespace DamStability.Loads
                         if (ent.GetType() == slipLine.GetType())//HDM信息提取函数
                         {
 
-                            if (ent.Layer.ToString() == "HDM")
+                            if (ent.Layer == "HDM")
                             {
                                 slipLine = (Polyline)trans.GetObject(id, OpenMode.ForRead, true);
                                 firstpoint = slipLine.GetPoint3dAt(0);
@@ -690,7 +690,7 @@ namespace DamStability.Loads
                         if (ent.GetType() == waterLine.GetType())//水位信息提取
                         {
 
-                            if (ent.Layer.ToString() == "SYSW")
+                            if (ent.Layer == "SYSW")
                             {
                                 waterLine = (Line)trans.GetObject(id, OpenMode.ForRead, true);
                                 // Only StartPoint.Y is used, so the water level is taken from the
@@ -698,7 +698,7 @@ namespace DamStability.Loads
                                 // last one wins.
                                 upstreamLevel = waterLine.StartPoint.Y;
                             }
-                            if (ent.Layer.ToString() == "XYSW")
+                            if (ent.Layer == "XYSW")
                             {
                                 waterLine = (Line)trans.GetObject(id, OpenMode.ForRead, true);
 
@@ -920,7 +920,7 @@ namespace DamStability.Loads
                         ent = (Entity)trans.GetObject(id, OpenMode.ForRead, true);
                         if (ent.GetType() == dbtext.GetType())
                         {
-                            if (ent.Layer.ToString() == "JJM")
+                            if (ent.Layer == "JJM")
                             {
 
                                 dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
@@ -939,7 +939,7 @@ namespace DamStability.Loads
                         if (ent.GetType() == polyline.GetType())
                         {
 
-                            if (ent.Layer.ToString() == "JJM")
+                            if (ent.Layer == "JJM")
                             {
                                 polyline = (Polyline)trans.GetObject(id, OpenMode.ForRead, true);
                                 Point3d firstpoint = polyline.GetPoint3dAt(0);
@@ -1002,7 +1002,7 @@ namespace DamStability.Loads
                         {
                             dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
-                            if (dbtext.Layer.ToString() == "VL")
+                            if (dbtext.Layer == "VL")
                             {
                                 k++;
                                 string str = dbtext.TextString;
@@ -1041,7 +1041,7 @@ namespace DamStability.Loads
                         {
                             dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
-                            if (dbtext.Layer.ToString() == "U")
+                            if (dbtext.Layer == "U")
                             {
                                 k++;
                                 string str = dbtext.TextString;
@@ -1086,7 +1086,7 @@ namespace DamStability.Loads
                         {
                             dbtext = (DBText)trans.GetObject(id, OpenMode.ForRead, true);
                             //判断图层
-                            if (dbtext.Layer.ToString() == "HL")
+                            if (dbtext.Layer == "HL")
                             {
                                 k++;
                                 string str = dbtext.TextString;
@@ -1109,7 +1109,7 @@ namespace DamStability.Loads
                                 i++;
 
                             }
-                            if (dbtext.Layer.ToString() == "DZHGXL")
+                            if (dbtext.Layer == "DZHGXL")
                             {
                                 k++;
                                 string str = dbtext.TextString;

@@ -202,7 +202,7 @@ namespace DamStability.Loads
                         }
                         // Only single-line text on the Materials layer counts as a material, which
                         // is the layer the MA command writes its rows to.
-                        if (ent.Layer.ToString() == "Materials")
+                        if (ent.Layer == "Materials")
                         {
                             if (ent.GetType() == acText.GetType())
                             {
@@ -278,7 +278,7 @@ namespace DamStability.Loads
                                 elementCount++;
                             }
                         }
-                        if (ent.Layer.ToString() == "Materials")
+                        if (ent.Layer == "Materials")
                         {
                             if (ent.GetType() == acText.GetType())
                             {
@@ -893,7 +893,7 @@ namespace DamStability.Loads
                         // stopping the others.
                         if (ent.GetType() == frame.GetType())
                         {
-                            if (ent.Layer.ToString() == "PLDYWK")
+                            if (ent.Layer == "PLDYWK")
                             {
                                 
                                 frame = trans.GetObject(id, OpenMode.ForRead, true) as Polyline;
@@ -1188,7 +1188,7 @@ namespace DamStability.Loads
                             {
                                 // Every selected single-line text on TKBT1 gets the picked text's
                                 // string, so a selection can update several sheets at once.
-                                if (ent.Layer.ToString() == "TKBT1")
+                                if (ent.Layer == "TKBT1")
                                 {
                                     title = trans.GetObject(id, OpenMode.ForWrite, true) as DBText;
                                     title.TextString = acText.TextString;
@@ -1227,7 +1227,7 @@ namespace DamStability.Loads
                             if (ent.GetType() == title.GetType())
                             {
                                 // Same replacement as XGBT1, limited to texts on the TKBT2 layer.
-                                if (ent.Layer.ToString() == "TKBT2")
+                                if (ent.Layer == "TKBT2")
                                 {
                                     title = trans.GetObject(id, OpenMode.ForWrite, true) as DBText;
                                     title.TextString = acText.TextString;

@@ -73,7 +73,7 @@ namespace DamStability.Loads
                         {
                             //判断为DBTEXT类实体
                              
-                            if (ent.Layer.ToString() == "slide_control")
+                            if (ent.Layer == "slide_control")
                             {
                                 dbtext = trans.GetObject(id, OpenMode.ForRead, true) as DBText;
                                 // Splitting on '=' turns "Duration=30" into ["Duration", "30"];
@@ -89,7 +89,7 @@ namespace DamStability.Loads
                             }
                             // A text on this layer must hold nothing but a number, since the whole
                             // string is parsed as the design water level.
-                            if (ent.Layer.ToString() == "SHEJISHUIWEI")
+                            if (ent.Layer == "SHEJISHUIWEI")
                             {
                                 dbtext = trans.GetObject(id, OpenMode.ForRead, true) as DBText;
                                 // When several such texts are selected, the last one handled wins;
