@@ -155,7 +155,7 @@ namespace DamStability.Loads
         {
             // The ribbon is null until the application has built it; in that case null is returned
             // and a handler is attached that detaches itself once the ribbon exists.
-            if (ComponentManager.Ribbon == null) ComponentManager.ItemInitialized += new EventHandler<RibbonItemEventArgs>(ComponentManager_ItemInitialized);
+            if (ComponentManager.Ribbon == null) ComponentManager.ItemInitialized += ComponentManager_ItemInitialized;
             return ComponentManager.Ribbon;
         }
         //功能区选项卡
@@ -172,13 +172,13 @@ namespace DamStability.Loads
         //功能区选项卡的面板
         public static RibbonPanel RibbonPanel(string Title)
         {
-            RibbonPanelSource sp = new RibbonPanelSource(); //面版
-            sp.Title = Title;
+            RibbonPanelSource source = new RibbonPanelSource(); //面版
+            source.Title = Title;
 
             RibbonPanel ribbonPanel = new RibbonPanel();
             // Items must be added to panel.Source, not to the panel itself, or they will not
             // appear.
-            ribbonPanel.Source = sp;
+            ribbonPanel.Source = source;
             return ribbonPanel;
         }
 
@@ -192,8 +192,7 @@ namespace DamStability.Loads
             rb.CommandParameter = cmdName;
             rb.ShowText = true;
             ////绑定命令
-            AdskCommandHandler ach = new AdskCommandHandler();
-            rb.CommandHandler = ach;
+            rb.CommandHandler = new AdskCommandHandler();
             return rb;
 
         }
@@ -220,16 +219,16 @@ namespace DamStability.Loads
                 if (item != null)
                     Core.Application.DocumentManager.MdiActiveDocument.SendStringToExecute(item.CommandParameter as string, true, false, true);
 
-                RibbonTextBox ritebox = parameter as RibbonTextBox;
-                if (ritebox != null)
-                    System.Windows.MessageBox.Show(ritebox.TextValue);
+                RibbonTextBox textBox = parameter as RibbonTextBox;
+                if (textBox != null)
+                    System.Windows.MessageBox.Show(textBox.TextValue);
             }
         }
         private static void ComponentManager_ItemInitialized(object sender, RibbonItemEventArgs e)
         {
             // Removes the handler after the first initialisation event that finds the ribbon
             // present, so it does not keep firing.
-            if (ComponentManager.Ribbon != null) ComponentManager.ItemInitialized -= new EventHandler<RibbonItemEventArgs>(ComponentManager_ItemInitialized);
+            if (ComponentManager.Ribbon != null) ComponentManager.ItemInitialized -= ComponentManager_ItemInitialized;
         }
     }
 }
