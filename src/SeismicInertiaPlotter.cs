@@ -208,16 +208,16 @@ namespace DamStability.Loads
                             if (entity.Layer == "JJM")
                             {
                                 myPolyline = (Polyline)tran.GetObject(objectID, OpenMode.ForRead, true);
-                                Point3d getmax = myPolyline.GetPoint3dAt(0);      //寻找多段线顶点的最高点坐标
-                                double maxy = getmax.Y;
-                                miny = getmax.Y;
+                                Point3d first = myPolyline.GetPoint3dAt(0);      //寻找多段线顶点的最高点坐标
+                                double maxy = first.Y;
+                                miny = first.Y;
                                 for (i = 0; i < myPolyline.NumberOfVertices; i++)
                                 {
-                                    Point3d getmax1 = myPolyline.GetPoint3dAt(i);
-                                    if (getmax1.Y > maxy)
-                                        maxy = getmax1.Y;
-                                    if (getmax1.Y < miny)
-                                        miny = getmax1.Y;
+                                    Point3d vertex = myPolyline.GetPoint3dAt(i);
+                                    if (vertex.Y > maxy)
+                                        maxy = vertex.Y;
+                                    if (vertex.Y < miny)
+                                        miny = vertex.Y;
                                 }
                                 height = maxy - miny;
 
