@@ -73,9 +73,8 @@ namespace DamStability.Loads
                         {
                             // _colorIndex is static, so it keeps rising for as long as the add-in
                             // stays loaded. Each traced region gets the next color index, and
-                            // exports later write that color as the material number. AutoCAD color
-                            // indices run from 1 to 255, so after 255 the counter starts again at
-                            // 1.
+                            // exports later write that color as the material number. Color indices
+                            // run from 1 to 255, so after 255 the counter starts again at 1.
                             pl.ColorIndex = _colorIndex;
 
                             ed.WriteMessage("_polygon ");
@@ -609,7 +608,7 @@ namespace DamStability.Loads
             else
             {
                // First cell as a fraction of the whole length: (1 - r) / (1 - r^NUM). For r ≈
-               // 1.2915 and NUM = 10 this is about 0.0256 of the line.
+               // 1.2915 and NUM = 10 this is about 0.0245 of the line.
                firstCell = (1 - growth) / (1 - Math.Pow(growth, NUM * 1.0f));
             }
 
