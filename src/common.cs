@@ -595,7 +595,7 @@ namespace DamStability.Loads
             // Growth ratio between successive cells, chosen so the last of NUM cells is edgeRatio
             // times the first. With NUM = 10 and edgeRatio = 10 the ratio is 10^(1/9), about
             // 1.2915, and the last cell is 1.2915^9 = 10 times the first.
-            double growth = Math.Log10(edgeRatio) / (NUM * 1.0f - 1.0f);
+            double growth = Math.Log10(edgeRatio) / (NUM - 1);
             growth = Math.Pow(10, growth);
             // A ratio of exactly 1 gives 0/0 in the geometric series formula, so the first-cell
             // fraction is taken as 1/NUM instead.
@@ -609,7 +609,7 @@ namespace DamStability.Loads
             {
                // First cell as a fraction of the whole length: (1 - r) / (1 - r^NUM). For r ≈
                // 1.2915 and NUM = 10 this is about 0.0245 of the line.
-               firstCell = (1 - growth) / (1 - Math.Pow(growth, NUM * 1.0f));
+               firstCell = (1 - growth) / (1 - Math.Pow(growth, NUM));
             }
 
             Polyline pl1=GetPolyLine();
@@ -622,7 +622,7 @@ namespace DamStability.Loads
                 // Both picked polylines are divided evenly into NUM parts by length. Point it on
                 // the first curve is paired with point it on the second, so both must run in the
                 // same direction for the quads not to cross.
-                double dist = 0 + length1 * (it * 1.0f / NUM);
+                double dist = length1 * (it * 1.0f / NUM);
                 // The clamp keeps rounding from passing a distance beyond the curve length.
                 if (dist > length1) dist = length1;
                 Point3d p3 = pl1.GetPointAtDist(dist);
@@ -637,7 +637,7 @@ namespace DamStability.Loads
             double[,] point2 = new double[NUM+1, 2];
             for (int it = 0; it < NUM + 1; it++)
             {
-                double dist2 = 0 + length2 * (it * 1.0f / NUM);
+                double dist2 = length2 * (it * 1.0f / NUM);
                 if (dist2 > length2) dist2 = length2;
                 Point3d p32 = pl2.GetPointAtDist(dist2);
                 
@@ -657,7 +657,7 @@ namespace DamStability.Loads
                 for (int it2 = 0; it2 < NUM + 1; it2++)
                 {
                     //计算线必须 要有新的插值
-                    double dist3 = 0 + rung.Length * firstCell * (1 - Math.Pow(growth, (it2 * 1.0f))) / (1 - growth);
+                    double dist3 = rung.Length * firstCell * (1 - Math.Pow(growth, it2)) / (1 - growth);
                     if (dist3 > rung.Length) dist3 = rung.Length;
                     Point3d p33 = rung.GetPointAtDist(dist3);
                     point3[it,it2, 0] = p33.X;
